@@ -1,0 +1,9 @@
+namespace SCRAP_WEB
+{
+    internal static class AuthConfig
+    {
+        public static void RegisterOpenAuth()
+        {
+        }
+    }
+}

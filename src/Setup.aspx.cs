@@ -1,0 +1,49 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.Services;
+
+
+namespace SCRAP_WEB
+{
+    public partial class Setup : System.Web.UI.Page
+    {
+        [System.Web.Services.WebMethod]
+        public static string save(string docno,string hostip,string smtp, string email,string password,string port)
+        {
+            string strReturn = string.Empty;
+
+           
+            string passchk = clsControlUI.encriptpassword(email, password);
+           
+            //write
+            clsControlUI.WriteSetting("docno", docno);
+            clsControlUI.WriteSetting("hostip", hostip);
+            clsControlUI.WriteSetting("smtp", smtp);
+            clsControlUI.WriteSetting("email", email);
+            clsControlUI.WriteSetting("password", passchk);
+            clsControlUI.WriteSetting("port", port);
+            return strReturn;
+        }
+        [System.Web.Services.WebMethod]
+        public static string getdata()
+        {
+            String password = clsControlUI.GetXML("docno");
+            String username = clsControlUI.GetXML("hostip");
+            String emailserver = clsControlUI.GetXML("smtp");
+            String email = clsControlUI.GetXML("email");
+            String passwordmail = clsControlUI.GetXML("password");
+            String port = clsControlUI.GetXML("port");
+            String repass = clsControlUI.decriptpassword(email, passwordmail);
+            return password + '|' + username + '|' + emailserver + '|'+ email +'|'+repass+'|'+port;
+        }
+        protected void Page_Load(object sender, EventArgs e)
+        {
+
+        }
+    }
+}
