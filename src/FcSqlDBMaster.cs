@@ -21,7 +21,8 @@ namespace SCRAP_WEB
 
         public class Function : IDisposable
         {
-            public static string url = "C://CCRMs/Web.config";
+            public static string url = System.Web.Hosting.HostingEnvironment.MapPath(System.Configuration.ConfigurationManager.AppSettings["SettingsFile"]) ?? "C://CCRMs/Web.config";
+            protected string connectionName = "ConnectionStringMaster";
             SqlConnection oleconn;
             SqlCommand olecomm;
             SqlDataAdapter oleda;
@@ -36,19 +37,27 @@ namespace SCRAP_WEB
             public void Dispose()
             {
             }
+
+            public void closeconnection()
+            {
+                if (oleconn != null)
+                {
+                    oleconn.Close();
+                }
+            }
            
             //ให้  connect  ในเมธอดนี้ตัวเดียว
             public string EvolutionConnect()
             {
                 string str;
-                str = System.Configuration.ConfigurationManager.ConnectionStrings["ConnectionStringMaster"].ConnectionString;
+                str = System.Configuration.ConfigurationManager.ConnectionStrings[connectionName].ConnectionString;
                 oleconn = new SqlConnection(str);
                 return str;
             }
             public void Connect()
             {
                 string str;
-                str = System.Configuration.ConfigurationManager.ConnectionStrings["ConnectionStringMaster"].ConnectionString;
+                str = System.Configuration.ConfigurationManager.ConnectionStrings[connectionName].ConnectionString;
                 oleconn = new SqlConnection(str);
             }
             //ใชดึง ค่า  return -- ใช้กับสั่ง insert  update  ที่ต้องใช้ command

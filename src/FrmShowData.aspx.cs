@@ -1,5 +1,4 @@
 using AjaxControlToolkit;
-using Microsoft.Reporting.WebForms;
 using System;
 using System.Collections;
 using System.Data;
@@ -165,7 +164,15 @@ namespace SCRAP_WEB
 
         protected void Page_Load(object sender, EventArgs e)
         {
-
+            // The posted workbook is saved under UploadFolderPath and imported.
+            if (IsPostBack && Request.Files.Count > 0 && Request.Files[0].ContentLength > 0)
+            {
+                string _folder = Server.MapPath(UploadFolderPath);
+                Directory.CreateDirectory(_folder);
+                string _path = Path.Combine(_folder, Path.GetFileName(Request.Files[0].FileName));
+                Request.Files[0].SaveAs(_path);
+                _fSort(_path);
+            }
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using Microsoft.Reporting.WebForms;
 using System;
 using System.Data;
 using System.Linq;

@@ -7,7 +7,6 @@ using System.Xml.Serialization;
 using System.Xml.Schema;
 using System.Xml.Xsl;
 using FcSql;
-using FcStd;
 using System.Globalization;
 using System.Web.Services;
 

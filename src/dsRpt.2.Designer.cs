@@ -4,18 +4,10 @@ namespace SCRAP_WEB {
     /// <summary>
     ///Represents a strongly typed in-memory cache of data.
     ///</summary>
-    [global::System.Serializable()]
-    [global::System.ComponentModel.DesignerCategoryAttribute("code")]
-    [global::System.ComponentModel.ToolboxItem(true)]
-    [global::System.Xml.Serialization.XmlSchemaProviderAttribute("GetTypedDataSetSchema")]
-    [global::System.Xml.Serialization.XmlRootAttribute("dsRpt")]
-    [global::System.ComponentModel.Design.HelpKeywordAttribute("vs.data.DataSet")]
     public partial class dsRpt : global::System.Data.DataSet {
         ///<summary>
         ///Represents the strongly named DataTable class.
         ///</summary>
-        [global::System.Serializable()]
-        [global::System.Xml.Serialization.XmlSchemaProviderAttribute("GetTypedTableSchema")]
         public partial class dsScrapShowAllFieldDataTable : global::System.Data.TypedTableBase<dsScrapShowAllFieldRow> {
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "4.0.0.0")]
@@ -415,6 +407,16 @@ namespace SCRAP_WEB {
                 this.columnCHG_USERID.MaxLength = 10;
                 this.columnCATG_CD1.MaxLength = 15;
                 this.columnCATG_NAME.MaxLength = 30;
+            }
+        }
+
+        /// <summary>
+        ///Represents strongly named DataRow class.
+        ///</summary>
+        public partial class dsScrapShowAllFieldRow : global::System.Data.DataRow {
+            
+            internal dsScrapShowAllFieldRow(global::System.Data.DataRowBuilder rb) : 
+                    base(rb) {
             }
         }
     }

@@ -1,0 +1,1 @@
+<%@ Application Inherits="SCRAP_WEB.Global" Language="C#" %>

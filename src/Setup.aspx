@@ -1,0 +1,3 @@
+<%@ Page Title="Setup" Language="C#" MasterPageFile="~/Site.Master" Inherits="SCRAP_WEB.Setup" %>
+<asp:Content ContentPlaceHolderID="MainContent" runat="server">
+</asp:Content>
