@@ -6,7 +6,7 @@ set -e
 cd "$(dirname "$0")/.."
 ROOT=$PWD
 RUN=/tmp/scrap_web
-mkdir -p $RUN/mail
+mkdir -p $RUN && rm -rf $RUN/mail
 if ! pg_lsclusters -h | grep -q ' online'; then
     pg_ctlcluster 15 main start
     touch $RUN/postgresql.started

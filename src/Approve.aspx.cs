@@ -254,7 +254,7 @@ namespace SCRAP_WEB
             string str = string.Empty;
             using (FcSql.Function fc = new FcSql.Function())
             {
-                String strSQL = string.Format(@"update SCRAP_DETAIL set FlagDel=1 Where DocNo='{0}' and ItemNo={1} and PartName='{2}' and PartModel='{3}' ",SqlText(docno),itemno,SqlText(partname),SqlText(partmodel));
+                String strSQL = string.Format(@"update SCRAP_DETAIL set FlagDel=1 Where DocNo='{0}' and ItemNo={1} and PartName='{2}' and ModelCode='{3}' ",SqlText(docno),itemno,SqlText(partname),SqlText(partmodel));
                 str = fc.ExecSQLStatement(strSQL);
             }
             return str;

@@ -146,9 +146,8 @@ namespace SCRAP_WEB
                 #endregion
 
                 #region Update Data Monitor
-                // max(log_id) is NULL when no rows are newer, so the checkpoint is then set to
-                // NULL.
-                string _datesql = string.Format("update LastIdLog SET log_id_last = num from (select max(log_id) as num from PowerMeterLog"
+                // max(log_id) is NULL when no rows are newer; the checkpoint then stays where it is.
+                string _datesql = string.Format("update LastIdLog SET log_id_last = coalesce(num, log_id_last) from (select max(log_id) as num from PowerMeterLog"
                                             + "	 Where log_id > (select log_id_last from LastIdLog)) as temp");
                 fcsql.ExecSQLStatement(_datesql);
 
