@@ -19,7 +19,7 @@ nohup dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll 11433 db \
 echo $! > $RUN/sqlserver.pid
 nohup /usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:2525 -c aiosmtpd.handlers.Mailbox $RUN/mail > $RUN/smtp.log 2>&1 &
 echo $! > $RUN/smtp.pid
-(cd src && MONO_IOMAP=all nohup fastcgi-mono-server4 /applications=/:$ROOT/src /socket=tcp:127.0.0.1:9000 > $RUN/fastcgi.log 2>&1 & echo $! > $RUN/fastcgi.pid)
+(cd src; MONO_IOMAP=all nohup mono /usr/lib/mono/4.5/fastcgi-mono-server4.exe /applications=/:$ROOT/src /socket=tcp:127.0.0.1:9000 > $RUN/fastcgi.log 2>&1 & echo $! > $RUN/fastcgi.pid)
 nginx -p $ROOT/host/ -c nginx.conf
 for i in $(seq 60); do
     grep -q listening $RUN/sqlserver.log && curl -sf -o /dev/null http://127.0.0.1:8080/Setup.aspx && break
