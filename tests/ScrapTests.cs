@@ -143,7 +143,9 @@ public class ScrapTests
         for (int level = 1; level <= 4; level++)
         {
             string mail = File.ReadAllText(Directory.GetFiles("/tmp/scrap_web/mail/new").OrderBy(File.GetLastWriteTimeUtc).Last());
-            string user = WebUtility.UrlDecode(mail[(mail.IndexOf("Approve.aspx?user=", StringComparison.Ordinal) + 18)..].Trim());
+            string link = mail[mail.IndexOf("Approve.aspx?user=", StringComparison.Ordinal)..].Trim();
+            Assert.Contains("<form", Get(link));
+            string user = WebUtility.UrlDecode(link[18..]);
             Assert.StartsWith(docno + "|", Call("Approve", "GetDataForApprove", new { user }));
 
             Assert.Equal("", Approve(docno, level));

@@ -35,9 +35,9 @@ public class SiteTests
         string[] o = original.Split('|');
         try
         {
-            Assert.Equal("", Site.Call("Setup", "save", new { docno = "000500", hostip = "10.0.0.9", smtp = "mail.local", email = "me@example.com", password = "p@ss", port = "2626" }));
+            Assert.Equal("", Site.Call("Setup", "save", new { docno = "000500", hostip = "scrap.test", smtp = "mail.local", email = "me@example.com", password = "p@ss", port = "2626" }));
 
-            Assert.Equal("000500|10.0.0.9|mail.local|me@example.com|p@ss|2626", Site.Call("Setup", "getdata", new { }));
+            Assert.Equal("000500|scrap.test|mail.local|me@example.com|p@ss|2626", Site.Call("Setup", "getdata", new { }));
             string file = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../src/App_Data/Settings.config"));
             Assert.Contains("me@example.com", file);
             Assert.DoesNotContain("p@ss", file);
