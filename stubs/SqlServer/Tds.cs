@@ -178,7 +178,15 @@ class TdsSession
     {
         int headers = BitConverter.ToInt32(payload, 0);
         string text = Encoding.Unicode.GetString(payload, headers, payload.Length - headers);
-        List<StatementResult> results = tsql.Execute(text).ToList();
+        List<StatementResult> results;
+        try
+        {
+            results = tsql.Execute(text).ToList();
+        }
+        catch (Exception ex)
+        {
+            results = new List<StatementResult> { new StatementResult { Error = ex.Message } };
+        }
         if (results.Count == 0)
             Done(w, 0, 0);
         for (int i = 0; i < results.Count; i++)
