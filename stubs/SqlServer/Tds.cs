@@ -229,7 +229,7 @@ class TdsSession
         w.U64((ulong)rows);
     }
 
-    enum ColumnType { Int, BigInt, Real, Float, Decimal, DateTime, Bit, NVarChar }
+    enum ColumnType { Int, BigInt, Real, Float, Decimal, DateTime, NVarChar }
 
     static ColumnType TypeOf(Type t) =>
         t == typeof(int) || t == typeof(short) || t == typeof(byte) ? ColumnType.Int :
@@ -237,8 +237,7 @@ class TdsSession
         t == typeof(float) ? ColumnType.Real :
         t == typeof(double) ? ColumnType.Float :
         t == typeof(decimal) ? ColumnType.Decimal :
-        t == typeof(DateTime) ? ColumnType.DateTime :
-        t == typeof(bool) ? ColumnType.Bit : ColumnType.NVarChar;
+        t == typeof(DateTime) ? ColumnType.DateTime : ColumnType.NVarChar;
 
     static int ScaleOf(decimal d) => (decimal.GetBits(d)[3] >> 16) & 0xFF;
 
@@ -261,7 +260,6 @@ class TdsSession
                 case ColumnType.Real: w.U8(0x6D); w.U8(4); break;
                 case ColumnType.Float: w.U8(0x6D); w.U8(8); break;
                 case ColumnType.DateTime: w.U8(0x6F); w.U8(8); break;
-                case ColumnType.Bit: w.U8(0x68); w.U8(1); break;
                 case ColumnType.Decimal:
                     scales[c] = r.Columns[c].NumericScale ??
                         r.Rows.Select(row => row[c] is decimal d ? ScaleOf(d) : 0).DefaultIfEmpty(0).Max();
@@ -296,7 +294,6 @@ class TdsSession
             case ColumnType.BigInt: w.U8(8); w.U64((ulong)Convert.ToInt64(v)); break;
             case ColumnType.Real: w.U8(4); w.Bytes(BitConverter.GetBytes((float)v)); break;
             case ColumnType.Float: w.U8(8); w.Bytes(BitConverter.GetBytes((double)v)); break;
-            case ColumnType.Bit: w.U8(1); w.U8((byte)((bool)v ? 1 : 0)); break;
             case ColumnType.DateTime:
                 var dt = (DateTime)v;
                 w.U8(8);
