@@ -116,13 +116,6 @@ namespace SCRAP_WEB
             String strSQL = string.Empty;
             String logid = string.Empty;
             string level2 = level;
-            section = SqlText(section);
-            docno = SqlText(docno);
-            userid = SqlText(userid);
-            username = SqlText(username);
-            approvestatus = SqlText(approvestatus);
-            remark = SqlText(remark);
-            scraptype = SqlText(scraptype);
             using (FcSql.Function fc = new FcSql.Function())
             {
                 try
@@ -159,8 +152,8 @@ namespace SCRAP_WEB
                 String Approveid = string.Empty;
                 if (level == "4")
                 {
-                    String sqlapid = string.Format(@"select ApproveID,ApprovePosition from APPROVE_MASTER_LEVEL4 Where ApproveName='{0}'", username);
-                    DataTable dt_apid = fc.SQL_DataTable(sqlapid);
+                    String sqlapid = string.Format(@"select ApproveID,ApprovePosition from APPROVE_MASTER_LEVEL4 Where ApproveName=@0");
+                    DataTable dt_apid = fc.SQL_DataTable(sqlapid, username);
                     if (dt_apid.Rows.Count > 0)
                     {
                         Approveposid = dt_apid.Rows[0]["ApprovePosition"].ToString();
@@ -169,8 +162,8 @@ namespace SCRAP_WEB
                 }
                 else
                 {
-                    String sqlapid = string.Format(@"select ApproveID,ApprovePosition from APPROVE_MASTER Where ApproveName='{0}'", username);
-                    DataTable dt_apid = fc.SQL_DataTable(sqlapid);
+                    String sqlapid = string.Format(@"select ApproveID,ApprovePosition from APPROVE_MASTER Where ApproveName=@0");
+                    DataTable dt_apid = fc.SQL_DataTable(sqlapid, username);
                     if (dt_apid.Rows.Count > 0)
                     {
                         Approveposid = dt_apid.Rows[0]["ApprovePosition"].ToString();
@@ -178,12 +171,13 @@ namespace SCRAP_WEB
                     }
                 }
 
-                    String inslog = string.Format(@" insert into APPROVE_LOG (ApproveLogID, DocNo, ApproveName, ApprovePosition, ApproveLevel, ApproveStatus, ApproveDateTime, Remark, Create_User, Create_Datetime) VALUES ('" + logid + "','" + docno + "','" + username + "','" + Approveposid + "'," + level + ",'" + approvestatus + "','" + date2 + "','" + remark + "','" + userid + "','" + date2 + "')");
-                    String inslog2 = string.Format(@" update APPROVE_LOG SET ApproveLogID='" + logid + "', DocNo='" + docno + "', ApproveName='" + username + "', ApprovePosition='" + Approveposid + "', ApproveStatus='" + approvestatus + "', ApproveDateTime='" + date2 + "', Remark='" + remark + "' Where DocNo= '" + docno + "' and  ApproveLevel=" + level);
-                    mailstatus = fc.ExecSQLStatement(inslog.ToString());
+                    String inslog = string.Format(@" insert into APPROVE_LOG (ApproveLogID, DocNo, ApproveName, ApprovePosition, ApproveLevel, ApproveStatus, ApproveDateTime, Remark, Create_User, Create_Datetime) VALUES (@0,@1,@2,@3,@4,@5,@6,@7,@8,@6)");
+                    String inslog2 = string.Format(@" update APPROVE_LOG SET ApproveLogID=@0, DocNo=@1, ApproveName=@2, ApprovePosition=@3, ApproveStatus=@5, ApproveDateTime=@6, Remark=@7 Where DocNo= @1 and  ApproveLevel=@4");
+                    object[] logvalues = { logid, docno, username, Approveposid, level, approvestatus, date2, remark, userid };
+                    mailstatus = fc.ExecSQLStatement(inslog.ToString(), logvalues);
                     if (mailstatus.ToLower().IndexOf("duplicate") != -1)
                     { 
-                        mailstatus = fc.ExecSQLStatement(inslog2.ToString());
+                        mailstatus = fc.ExecSQLStatement(inslog2.ToString(), logvalues);
                     }
 
                     
@@ -194,20 +188,20 @@ namespace SCRAP_WEB
                             {
                                 int ap = int.Parse(level.Replace(",", "")) + 1;
                                 level = ap.ToString();
-                                strSQL = string.Format(@"update SCRAP_MASTER set ApproveStatus='{0}',ApproveRemark='{1}',ApproveID='{2}',ApproveLevel={3},DocStatus='{5}' Where DocNo='{4}'", approvestatus, remark, Approveid, level, docno,level2);
-                                mailstatus = fc.ExecSQLStatement(strSQL);
+                                strSQL = string.Format(@"update SCRAP_MASTER set ApproveStatus=@0,ApproveRemark=@1,ApproveID=@2,ApproveLevel=@3,DocStatus=@5 Where DocNo=@4");
+                                mailstatus = fc.ExecSQLStatement(strSQL, approvestatus, remark, Approveid, level, docno, level2);
                             }
                             else
                             {
-                                strSQL = string.Format(@"update SCRAP_MASTER set ApproveStatus='{0}',ApproveRemark='{1}',ApproveID='{2}',ApproveLevel={3},DocStatus='0' Where DocNo='{4}'", approvestatus, remark, Approveid, level, docno);
-                                mailstatus = fc.ExecSQLStatement(strSQL);
+                                strSQL = string.Format(@"update SCRAP_MASTER set ApproveStatus=@0,ApproveRemark=@1,ApproveID=@2,ApproveLevel=@3,DocStatus='0' Where DocNo=@4");
+                                mailstatus = fc.ExecSQLStatement(strSQL, approvestatus, remark, Approveid, level, docno);
                             }
                             String emailto = string.Empty;
 
                             if (level == "4")
                             {
-                                String sqlemail =string.Format(@"select ApproveName from APPROVE_MASTER Where ApproveLevel={0} and ScrapType='{1}'", level.ToString(), scraptype);
-                                DataTable dt_emailto = fc.SQL_DataTable(sqlemail);
+                                String sqlemail =string.Format(@"select ApproveName from APPROVE_MASTER Where ApproveLevel=@0 and ScrapType=@1");
+                                DataTable dt_emailto = fc.SQL_DataTable(sqlemail, level.ToString(), scraptype);
                                 if (dt_emailto.Rows.Count > 0)
                                 {
                                     try
@@ -222,8 +216,8 @@ namespace SCRAP_WEB
                             }
                             else
                             {
-                                String sqlemail = string.Format(@"select ApproveName from APPROVE_MASTER Where ApproveLevel={0} and Section='{1}'", level.ToString(), section);
-                                DataTable dt_emailto = fc.SQL_DataTable(sqlemail);
+                                String sqlemail = string.Format(@"select ApproveName from APPROVE_MASTER Where ApproveLevel=@0 and Section=@1");
+                                DataTable dt_emailto = fc.SQL_DataTable(sqlemail, level.ToString(), section);
                                 if (dt_emailto.Rows.Count > 0)
                                 {
                                     try
@@ -243,7 +237,7 @@ namespace SCRAP_WEB
                         }
                 }
                 
-            catch { }
+            catch (Exception ex) { mailstatus = ex.Message; }
             }
             return mailstatus;
         }
@@ -254,8 +248,8 @@ namespace SCRAP_WEB
             string str = string.Empty;
             using (FcSql.Function fc = new FcSql.Function())
             {
-                String strSQL = string.Format(@"update SCRAP_DETAIL set FlagDel=1 Where DocNo='{0}' and ItemNo={1} and PartName='{2}' and ModelCode='{3}' ",SqlText(docno),itemno,SqlText(partname),SqlText(partmodel));
-                str = fc.ExecSQLStatement(strSQL);
+                String strSQL = string.Format(@"update SCRAP_DETAIL set FlagDel=1 Where DocNo=@0 and ItemNo=@1 and PartName=@2 and ModelCode=@3 ");
+                str = fc.ExecSQLStatement(strSQL, docno, itemno, partname, partmodel);
             }
             return str;
         }
@@ -351,7 +345,7 @@ namespace SCRAP_WEB
 	    }
 	    catch 
 	    {
-            
+                throw;
             }
         return docno + '|' +sbdiv;
         }

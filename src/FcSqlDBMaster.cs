@@ -5,6 +5,8 @@ using System.Web.Configuration;
 using System.Data;
 using System.Data.SqlClient;
 using System.Xml;
+using System.Text.RegularExpressions;
+using System.Collections.Generic;
 
 namespace SCRAP_WEB
 {
@@ -60,15 +62,54 @@ namespace SCRAP_WEB
                 str = System.Configuration.ConfigurationManager.ConnectionStrings[connectionName].ConnectionString;
                 oleconn = new SqlConnection(str);
             }
+            // A command whose values go in as parameters @0, @1, ... in the order given.
+            SqlCommand Command(string sqlString, object[] values)
+            {
+                SqlCommand command = new SqlCommand(sqlString, oleconn);
+                for (int i = 0; i < values.Length; i++)
+                {
+                    command.Parameters.AddWithValue("@" + i, values[i] ?? DBNull.Value);
+                }
+                return command;
+            }
+
+            // A list's filter, " and Column op 'value'" (op =, <>, <, <=, >, >=, like) or
+            // " and Column between 'a' and 'b'" repeated, with each value moved into values as a parameter.
+            public static string Filter(string filter, List<object> values)
+            {
+                string result = string.Empty;
+                int end = 0;
+                const string value = @"('(?:[^']|'')*'|-?[0-9.]+)";
+                foreach (Match m in Regex.Matches(filter ?? string.Empty, @"\G\s*and\s+([A-Za-z_][\w.]*)\s*(?:(=|<>|<=|>=|<|>|like\b)\s*" + value + @"|between\s*" + value + @"\s*and\s*" + value + ")", RegexOptions.IgnoreCase))
+                {
+                    result += " and " + m.Groups[1].Value + (m.Groups[2].Success ? " " + m.Groups[2].Value + " " : " between ");
+                    for (int g = 3; g <= 5; g++)
+                    {
+                        if (m.Groups[g].Success)
+                        {
+                            string v = m.Groups[g].Value;
+                            result += (g == 5 ? " and @" : "@") + values.Count;
+                            values.Add(v.StartsWith("'") ? v.Substring(1, v.Length - 2).Replace("''", "'") : v);
+                        }
+                    }
+                    end = m.Index + m.Length;
+                }
+                if ((filter ?? string.Empty).Substring(end).Trim().Length > 0)
+                {
+                    throw new ArgumentException("Filter not understood: " + filter);
+                }
+                return result;
+            }
+
             //ใชดึง ค่า  return -- ใช้กับสั่ง insert  update  ที่ต้องใช้ command
-            public string ExecSQLStatement(string sqlString)
+            public string ExecSQLStatement(string sqlString, params object[] values)
             {
                 string err = string.Empty;
                 Connect();
                 try
                 {
                     oleconn.Open();
-                    olecomm = new SqlCommand(sqlString.ToString(), oleconn);           
+                    olecomm = Command(sqlString, values);
                     
                     olecomm.ExecuteNonQuery();
 
@@ -86,13 +127,13 @@ namespace SCRAP_WEB
             }
 
             //ใชดึง ค่า  return -- ใช้กับสั่ง insert  update  ที่ต้องการให้คืนค่า datset
-            public DataSet SQL_DataSet(string sqlString)
+            public DataSet SQL_DataSet(string sqlString, params object[] values)
             {      
                 Connect();
 
                 try
                 {
-                    olecomm = new SqlCommand(sqlString.ToString(), oleconn);
+                    olecomm = Command(sqlString, values);
                     oleda = new SqlDataAdapter(olecomm);
                     ds = new DataSet();
 
@@ -102,13 +143,13 @@ namespace SCRAP_WEB
                     }
                     catch
                     {
-
+                        throw;
                     }
                     
                 }
                 catch (SqlException SqlEx)
                 {
-                   
+                    throw;
                 }
                 oleconn.Close();
                 olecomm.Dispose();
@@ -117,7 +158,7 @@ namespace SCRAP_WEB
             }
 
             //ใชดึง ค่า  return -- ใช้กับสั่ง insert  update  ที่ต้องการให้คืนค่า datatable
-            public DataTable SQL_DataTable(string sqlString)
+            public DataTable SQL_DataTable(string sqlString, params object[] values)
             {
                 
                 Connect();
@@ -125,7 +166,7 @@ namespace SCRAP_WEB
                 {
                     try
                     {
-                        olecomm = new SqlCommand(sqlString.ToString(), oleconn);
+                        olecomm = Command(sqlString, values);
                         oleda = new SqlDataAdapter(olecomm);
                         dt = new DataTable();
                         oleda.Fill(dt);
@@ -133,7 +174,7 @@ namespace SCRAP_WEB
                     }
                     catch (SqlException SqlEx)
                     {
-                       
+                        throw;
                     }
                     oleconn.Close();
                     olecomm.Dispose();
@@ -171,7 +212,8 @@ namespace SCRAP_WEB
                 }
                 catch (SqlException SqlEx)
                 {
-                   
+                    oleconn.Close();
+                    throw;
                 }
                 oleconn.Close();
                 return dt;
@@ -187,7 +229,7 @@ namespace SCRAP_WEB
                     oleconn.Open();
                     olecomm = new SqlCommand(sqlString.ToString(), oleconn);             
 
-                     result = (byte[])olecomm.ExecuteScalar();  
+                     result = olecomm.ExecuteScalar() as byte[];  
 
                 }
                 catch (SqlException SqlEx)
@@ -210,7 +252,7 @@ namespace SCRAP_WEB
                 switch (GetXML("DatabaseType"))
                 {
                     case "MySql":
-                        result = string.Format("use {0}; select top 1 * from {1} ", databasename, tableName);
+                        result = string.Format("use {0}; select * from {1} limit 1 ", databasename, tableName);
                         break;
                     case "SqlServer":
                         result = string.Format("use {0}; select top 1 * from {0}.dbo.{1} ", databasename, tableName);
@@ -223,7 +265,7 @@ namespace SCRAP_WEB
             {
                 string result = string.Empty; ;
                 
-                result = string.Format("select COLUMN_NAME,DATA_TYPE,DATA_LENGTH from INFORMATION_SCHEMA.COLUMNS where [Table_Name] ='{0}' ", (tableName ?? string.Empty).Replace("'", "''"));
+                result = string.Format("select COLUMN_NAME,DATA_TYPE,CHARACTER_MAXIMUM_LENGTH as DATA_LENGTH from INFORMATION_SCHEMA.COLUMNS where [Table_Name] ='{0}' ", (tableName ?? string.Empty).Replace("'", "''"));
                
                 return result;
             }
@@ -247,7 +289,7 @@ namespace SCRAP_WEB
             {
                 string result = string.Empty; ;
 
-                string str = strCommand.ToLower().Replace("select", "");
+                string str = Regex.Replace(strCommand, @"^\s*select", "", RegexOptions.IgnoreCase);
                 result = "select top 1 " + str;
 
                 return result;

@@ -85,9 +85,9 @@ namespace SCRAP_WEB
                     // 2024-05-03 14:00 to 23:59.
                     DataTable _dtsumdays = fcsql.SQL_DataTable(_sumlastday.ToString());
 
-                    // An aggregate query returns one row even with no matching readings, so amt
-                    // may be empty here and the update is still attempted.
-                    if (_dtsumdays.Rows.Count > 0)
+                    // An aggregate query returns one row even with no matching readings; amt is
+                    // then empty and the day keeps a forecast of 0.
+                    if (_dtsumdays.Rows.Count > 0 && _dtsumdays.Rows[0]["amt"].ToString().Length > 0)
                     { 
                         //Update forecast to last day
                         string _upd_forward = string.Format(@"update DataCostBar set cost_forecast={0},cost_amt=cost_actual + {0} Where Date='{1}'",

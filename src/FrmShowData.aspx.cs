@@ -194,10 +194,12 @@ namespace SCRAP_WEB
 
             string str = "select * from [Sheet1$]";
 
-            OleDbConnection conn = new OleDbConnection(connectionStr);
-            OleDbDataAdapter ada = new OleDbDataAdapter(str, conn);
             DataTable dtl = new DataTable();
-            ada.Fill(dtl);
+            using (OleDbConnection conn = new OleDbConnection(connectionStr))
+            using (OleDbDataAdapter ada = new OleDbDataAdapter(str, conn))
+            {
+                ada.Fill(dtl);
+            }
 
             ArrayList notegroup = new ArrayList();
 
@@ -235,11 +237,12 @@ namespace SCRAP_WEB
 
                         _errmsg = fcsql.ExecSQLStatement(_sql.ToString());
                         // Insert first; only a duplicate-key error message turns it into an
-                        // update, so any other error leaves the row unchanged.
+                        // update, so any other error leaves the row unchanged and is reported.
                         if (_errmsg.ToLower().IndexOf("duplicate") != -1)
                         {
                             _errmsg = fcsql.ExecSQLStatement(_sql_update.ToString());
                         }
+                        if (_errmsg.Length > 0) notegroup.Add(_errmsg);
 
                         #region checkequid
                         // Looks for an existing equipment row with the same machine, line group
@@ -292,23 +295,30 @@ namespace SCRAP_WEB
                                                         + "machineid= '" + _machine_id + "',Update_user= '" + _create_user + "',Update_Datetime= '" + _nowdatetime + "' Where equid= '" + _equid + "' ");
 
                         // An existing equid collides on insert and falls back to an update, so a
-                        // reimported row refreshes rather than duplicates.
+                        // reimported row refreshes rather than duplicates; a new equid taken at the
+                        // same time by another import stays an error.
                         _errmsg = fcsql.ExecSQLStatement(_sql.ToString());
-                        if (_errmsg.ToLower().IndexOf("duplicate") != -1)
+                        if (_errmsg.ToLower().IndexOf("duplicate") != -1 && _dtEquid.Rows.Count > 0)
                         {
                             _errmsg = fcsql.ExecSQLStatement(_sql_update.ToString());
                         }
+                        if (_errmsg.Length > 0) notegroup.Add(_errmsg);
 
 
                         // Connection is closed after each row; an exception on a row skips only
-                        // that row and the loop continues.
+                        // that row and the loop continues; the errors are reported at the end.
                         fcsql.closeconnection();
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        notegroup.Add(ex.Message);
                     }
                 }
 
+            }
+            if (notegroup.Count > 0)
+            {
+                throw new InvalidOperationException("Import errors: " + string.Join("; ", notegroup.ToArray()));
             }
         }
     }

@@ -11,6 +11,7 @@ using System.Data.SqlClient;
 using System.Web.Services;
 using System.Web.UI.WebControls.Expressions;
 using System.Web.UI.Design.WebControls;
+using System.Collections.Generic;
 
 namespace SCRAP_WEB
 {
@@ -28,8 +29,9 @@ namespace SCRAP_WEB
             {  
                 string strCommand = string.Empty;
 
-                strCommand = string.Format("select count(DocNo) as RowTotal from SCRAP_MASTER Where 1=1 {0} ", filter);
-                ds = oFC.SQL_DataSet(strCommand.ToString());              
+                List<object> values = new List<object>();
+                strCommand = string.Format("select count(DocNo) as RowTotal from SCRAP_MASTER Where 1=1 and FlagDel=0 {0} ", FcSql.Function.Filter(filter, values));
+                ds = oFC.SQL_DataSet(strCommand.ToString(), values.ToArray());              
 
             }
 
@@ -50,10 +52,10 @@ namespace SCRAP_WEB
             using (FcSql.Function oFC = new FcSql.Function())
             {  
                 string strCommand = string.Empty;
-                
-                strCommand = string.Format("select * from (Select  ROW_NUMBER() OVER (order by DocDate,DocNo)  as RowNum, DocNo,  DocDate, SectionNo, Section, Shop, ScrapTypeNo, ScrapType, NGFromNo, NGFrom, ApproveRemark,case when DocStatus='0' and ApproveStatus is NULL then 'Waiting approve by <br/>'+ApproveName1 when DocStatus='1' and ApproveStatus='Y' then 'Waiting approve by <br/>'+ApproveName2 when DocStatus='2' and ApproveStatus='Y' then 'Waiting approve by <br/>'+ApproveName3 when DocStatus='3' and ApproveStatus='Y' then 'Waiting approve by <br/>'+ApproveName4 else case when ApproveStatus='N' then case when DocStatus='0' then 'Reject by <br/>'+ApproveName1 when DocStatus='1' then 'Reject by <br/>'+ApproveName2 when DocStatus='2' then 'Reject by <br/>'+ApproveName3 else 'Reject by <br/>'+ApproveName4 end  else 'You can is print slip' end end  as DocStatus, Create_User, Create_Datetime, Update_User, Update_Datetime from SCRAP_MASTER Where 1=1 and FlagDel=0 {0}  ) as temp WHERE RowNum BETWEEN ({1} - 1) * {2} + 1 AND {1} * {2}     ", filterstring, page, row);
+                List<object> values = new List<object>();
+                strCommand = string.Format("select * from (Select  ROW_NUMBER() OVER (order by DocDate,DocNo)  as RowNum, DocNo,  DocDate, SectionNo, Section, Shop, ScrapTypeNo, ScrapType, NGFromNo, NGFrom, ApproveRemark,case when DocStatus='0' and ApproveStatus is NULL then 'Waiting approve by <br/>'+ApproveName1 when DocStatus='1' and ApproveStatus='Y' then 'Waiting approve by <br/>'+ApproveName2 when DocStatus='2' and ApproveStatus='Y' then 'Waiting approve by <br/>'+ApproveName3 when DocStatus='3' and ApproveStatus='Y' then 'Waiting approve by <br/>'+ApproveName4 else case when ApproveStatus='N' then case when DocStatus='0' then 'Reject by <br/>'+ApproveName1 when DocStatus='1' then 'Reject by <br/>'+ApproveName2 when DocStatus='2' then 'Reject by <br/>'+ApproveName3 else 'Reject by <br/>'+ApproveName4 end  else 'You can is print slip' end end  as DocStatus, Create_User, Create_Datetime, Update_User, Update_Datetime from SCRAP_MASTER Where 1=1 and FlagDel=0 {0}  ) as temp WHERE RowNum BETWEEN ({1} - 1) * {2} + 1 AND {1} * {2}     ", FcSql.Function.Filter(filterstring, values), page, row);
                
-                ds = oFC.SQL_DataSet(strCommand.ToString());        
+                ds = oFC.SQL_DataSet(strCommand.ToString(), values.ToArray());        
             }
 
             return ds.GetXml();            

@@ -176,7 +176,7 @@ namespace SCRAP_WEB
 
                     }
                     catch
-                    { }
+                    { throw; }
 
                     string UserCode = split[9].ToString(); 
                     string ApproveName1_1 = split[10].ToString();
@@ -205,7 +205,9 @@ namespace SCRAP_WEB
 
                     strResult = fc.ExecSQLStatement(strSQL1.ToString());
 
-                    if (strResult.ToLower().IndexOf("duplicate") != -1)
+                    // Only a document number that came with the header is saved again; a new one
+                    // taken at the same time by another save stays an error.
+                    if (strResult.ToLower().IndexOf("duplicate") != -1 && split[0].Length > 0)
                     {
                        strResult = fc.ExecSQLStatement(strSQL2.ToString());
                   
@@ -213,8 +215,8 @@ namespace SCRAP_WEB
 
                 }
 
-                catch 
-                { }
+                catch (Exception ex)
+                { strResult = ex.Message; }
 
 
                 byte[] dataDecDT = Convert.FromBase64String(paradt);
@@ -226,7 +228,8 @@ namespace SCRAP_WEB
                 string[] splitdt;
                 foreach (string rowdt in arraydt)
                 {
-
+                    // The rows stop at the header's or a row's first error, which is returned.
+                    if (strResult.Length > 0) break;
                     if (rowdt.Length > 0)
                     {
                         splitdt = rowdt.Split('|');
@@ -293,7 +296,7 @@ namespace SCRAP_WEB
             string _strSQLDE = string.Empty;
 
 
-            if (sendemail=="Y")
+            if (sendemail=="Y" && strResult.Length == 0)
             {
 
                 clsControlUI.sendemail("1", "Scrap document waiting for approval.", ApproveName1);

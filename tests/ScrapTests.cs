@@ -55,6 +55,16 @@ public class ScrapTests
     }
 
     [Fact]
+    public void SaveScrapRow_AShortHeaderOrAFailedRowIsReported_NotTakenAsSaved()
+    {
+        string shortHeader = B64("|S01|Assembly|Shop A|T01|NG Part|N01|Process|13/12/2569");
+        Assert.DoesNotContain("|", Call("_RecordData", "SaveScrapRow", new { parahd = shortHeader, paradt = B64(Row(1, "P-100")), sendemail = "N" }));
+        Assert.Equal(0L, Scalar("select count(*) from SCRAP_DETAIL"));
+
+        Assert.Contains("five", Save("", Row(1, "P-100").Replace("|5|", "|five|") + "^" + Row(2, "P-200")));
+    }
+
+    [Fact]
     public void SaveScrapRow_SavingTheSameDocumentAgainUpdatesIt()
     {
         string docno = Save("", Row(1, "P-100")).Split('|')[0];
@@ -89,6 +99,7 @@ public class ScrapTests
 
         Assert.Equal("1", Rows(Call("ListItem", "getTotalRow", new { filter = "" }))[0].Element("RowTotal").Value);
         Assert.Equal("Waiting approve by <br/>" + Approvers[0], Status(docno));
+        Assert.Contains("nosuchcolumn", Fails("ListItem", "getTotalRow", new { filter = " and NoSuchColumn='x'" }));
 
         Assert.Equal("", Call("ListItem", "DeleteRow", new { docno }));
         Assert.Empty(Rows(Call("ListItem", "getData", new { currentpage = "1", filterstring = "" })));

@@ -30,6 +30,14 @@ static class Site
         return JsonDocument.Parse(body).RootElement.GetProperty("d").GetString();
     }
 
+    // A page method call that the site answers with an error: its message.
+    public static string Fails(string page, string method, object args)
+    {
+        HttpResponseMessage response = Http.PostAsJsonAsync($"{page}.aspx/{method}", args).Result;
+        Assert.False(response.IsSuccessStatusCode);
+        return JsonDocument.Parse(response.Content.ReadAsStringAsync().Result).RootElement.GetProperty("Message").GetString();
+    }
+
     public static List<XElement> Rows(string xml) => XDocument.Parse(xml).Root.Elements("Table").ToList();
 
     public static string B64(string s) => Convert.ToBase64String(Encoding.UTF8.GetBytes(s));

@@ -5,6 +5,7 @@ using System.Collections.Concurrent;
 using System.Text;
 using Npgsql;
 using Npgsql.Schema;
+using NpgsqlTypes;
 
 namespace SqlServerStandIn;
 
@@ -78,7 +79,7 @@ create function datepart(text, timestamp) returns int language sql immutable as 
         yield return batch.ToString();
     }
 
-    public IEnumerable<StatementResult> Execute(string batch)
+    public IEnumerable<StatementResult> Execute(string batch, Dictionary<string, object> parameters = null)
     {
         List<Tok> toks = Expand(DropDbo(Tokenize(batch)));
         var names = new Dictionary<string, string>();
@@ -103,16 +104,20 @@ create function datepart(text, timestamp) returns int language sql immutable as 
                 pg = words[1].Is("database") ? Tokenize("create schema " + words[2].Text) : DdlTypes(statement);
             }
             pg = Top(DeleteJoin(Calls(Concat(pg))));
-            yield return Run(Join(pg), names);
+            var values = new List<object>();
+            yield return Run(Join(Bind(pg, parameters, values)), names, values);
         }
     }
 
-    StatementResult Run(string sql, Dictionary<string, string> names)
+    StatementResult Run(string sql, Dictionary<string, string> names, List<object> values)
     {
         var result = new StatementResult();
         try
         {
             using var cmd = new NpgsqlCommand(sql, conn);
+            // A text value stays untyped, as a quoted literal would, and PostgreSQL takes its type from where it is used.
+            foreach (object v in values)
+                cmd.Parameters.Add(v is string ? new NpgsqlParameter { Value = v, NpgsqlDbType = NpgsqlDbType.Unknown } : new NpgsqlParameter { Value = v ?? DBNull.Value });
             using var reader = cmd.ExecuteReader();
             if (reader.FieldCount > 0)
             {
@@ -195,6 +200,23 @@ create function datepart(text, timestamp) returns int language sql immutable as 
             i = close;
         }
         return o;
+    }
+
+    // @name -> $n, the statement's n-th parameter, its value added to values.
+    static List<Tok> Bind(List<Tok> t, Dictionary<string, object> parameters, List<object> values)
+    {
+        var bound = new List<string>();
+        return t.Select(x =>
+        {
+            if (parameters == null || x.Kind != Kind.Word || !parameters.TryGetValue(x.Text, out object v))
+                return x;
+            if (!bound.Contains(x.Lower))
+            {
+                bound.Add(x.Lower);
+                values.Add(v);
+            }
+            return new Tok(Kind.Sym, "$" + (bound.IndexOf(x.Lower) + 1));
+        }).ToList();
     }
 
     // Db.dbo.Table -> Db.Table (a schema); dbo.Table -> Table.

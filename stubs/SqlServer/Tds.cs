@@ -1,5 +1,5 @@
-// Part of the SQL Server stand-in: one TDS client connection (PRELOGIN, LOGIN7, SQLBatch),
-// with its own PostgreSQL connection that runs the batches.
+// Part of the SQL Server stand-in: one TDS client connection (PRELOGIN, LOGIN7, SQLBatch,
+// RPC sp_executesql), with its own PostgreSQL connection that runs the batches.
 using System.Globalization;
 using System.Numerics;
 using System.Net.Sockets;
@@ -48,6 +48,9 @@ class TdsSession
                             break;
                         case 0x01:
                             Batch(w, tsql, payload);
+                            break;
+                        case 0x03:
+                            Rpc(w, tsql, payload);
                             break;
                         case 0x06:
                             Done(w, 0x20, 0);
@@ -118,6 +121,8 @@ class TdsSession
         } while (offset < message.Length);
     }
 
+    static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
+
     static void PreLogin(Writer w)
     {
         var options = new (byte Token, byte[] Value)[]
@@ -147,6 +152,12 @@ class TdsSession
         packetSize = requested >= 512 && requested <= 32767 ? requested : 4096;
         EnvChange(w, 1, "SCRAP", "master");
         EnvChange(w, 4, packetSize.ToString(CultureInfo.InvariantCulture), "4096");
+        w.U8(0xE3); // ENVCHANGE SQL collation, which SqlClient writes into each text parameter
+        w.U16(8);
+        w.U8(7);
+        w.U8(5);
+        w.Bytes(Collation);
+        w.U8(0);
         var ack = new Writer();
         ack.U8(1);
         ack.Bytes(new byte[] { 0x74, 0x00, 0x00, 0x04 });
@@ -178,30 +189,99 @@ class TdsSession
     {
         int headers = BitConverter.ToInt32(payload, 0);
         string text = Encoding.Unicode.GetString(payload, headers, payload.Length - headers);
+        Results(w, () => tsql.Execute(text), false);
+    }
+
+    // sp_executesql (ProcID 10, or by name): the statement, the parameters' declaration, then
+    // the values, which reach PostgreSQL as parameters.
+    static void Rpc(Writer w, TSql tsql, byte[] payload)
+    {
+        int p = BitConverter.ToInt32(payload, 0);
+        int nameLength = BitConverter.ToUInt16(payload, p);
+        bool executeSql = nameLength == 0xFFFF ? BitConverter.ToUInt16(payload, p + 2) == 10
+            : Encoding.Unicode.GetString(payload, p + 2, nameLength * 2).Equals("sp_executesql", StringComparison.OrdinalIgnoreCase);
+        p += (nameLength == 0xFFFF ? 4 : 2 + nameLength * 2) + 2;
+        var values = new List<(string Name, object Value)>();
+        while (executeSql && p < payload.Length)
+        {
+            string name = Encoding.Unicode.GetString(payload, p + 1, payload[p] * 2);
+            p += 1 + payload[p] * 2 + 1;
+            values.Add((name, ReadValue(payload, ref p)));
+        }
+        Results(w, () => executeSql && values.Count > 0 && values[0].Value is string text
+            ? tsql.Execute(text, values.Skip(2).ToDictionary(v => v.Name, v => v.Value, StringComparer.OrdinalIgnoreCase))
+            : throw new NotSupportedException("only sp_executesql is served by the SQL Server stand-in"), true);
+    }
+
+    static object ReadValue(byte[] b, ref int p)
+    {
+        byte type = b[p++];
+        switch (type)
+        {
+            case 0x26: // INTN
+                int size = b[p + 1];
+                p += 2 + size;
+                return size switch { 0 => null, 1 => b[p - 1], 2 => BitConverter.ToInt16(b, p - 2), 4 => BitConverter.ToInt32(b, p - 4), _ => BitConverter.ToInt64(b, p - 8) };
+            case 0xE7: // NVARCHAR, nvarchar(max) as PLP
+                bool plp = BitConverter.ToUInt16(b, p) == 0xFFFF;
+                p += 7;
+                if (!plp)
+                {
+                    int length = BitConverter.ToUInt16(b, p);
+                    p += 2 + (length == 0xFFFF ? 0 : length);
+                    return length == 0xFFFF ? null : Encoding.Unicode.GetString(b, p - length, length);
+                }
+                bool isNull = BitConverter.ToUInt64(b, p) == ulong.MaxValue;
+                p += 8;
+                var text = new MemoryStream();
+                for (int chunk; !isNull && (chunk = BitConverter.ToInt32(b, p)) != 0; p += chunk)
+                    text.Write(b, p += 4, chunk);
+                p += isNull ? 0 : 4;
+                return isNull ? null : Encoding.Unicode.GetString(text.ToArray());
+            case 0x63: // NTEXT
+                p += 9;
+                int ntext = BitConverter.ToInt32(b, p);
+                p += 4 + Math.Max(ntext, 0);
+                return ntext < 0 ? null : Encoding.Unicode.GetString(b, p - ntext, ntext);
+            default:
+                throw new NotSupportedException($"parameter type 0x{type:X2} is not served by the SQL Server stand-in");
+        }
+    }
+
+    // Each statement's result and DONE (DONEINPROC inside an RPC, closed by RETURNSTATUS and DONEPROC).
+    static void Results(Writer w, Func<IEnumerable<StatementResult>> run, bool rpc)
+    {
         List<StatementResult> results;
         try
         {
-            results = tsql.Execute(text).ToList();
+            results = run().ToList();
         }
         catch (Exception ex)
         {
             results = new List<StatementResult> { new StatementResult { Error = ex.Message } };
         }
-        if (results.Count == 0)
+        byte done = (byte)(rpc ? 0xFF : 0xFD);
+        if (results.Count == 0 && !rpc)
             Done(w, 0, 0);
         for (int i = 0; i < results.Count; i++)
         {
             StatementResult r = results[i];
-            ushort more = (ushort)(i < results.Count - 1 ? 0x01 : 0x00);
+            ushort more = (ushort)(i < results.Count - 1 || rpc ? 0x01 : 0x00);
             if (r.Error != null)
             {
                 Error(w, r.Error);
-                Done(w, (ushort)(0x02 | more), 0);
+                Done(w, (ushort)(0x02 | more), 0, done);
                 continue;
             }
             if (r.Names != null)
                 ResultSet(w, r);
-            Done(w, (ushort)(0x10 | more), r.RecordsAffected);
+            Done(w, (ushort)(0x10 | more), r.RecordsAffected, done);
+        }
+        if (rpc)
+        {
+            w.U8(0x79); // RETURNSTATUS
+            w.U32(0);
+            Done(w, 0, 0, 0xFE);
         }
     }
 
@@ -221,9 +301,9 @@ class TdsSession
         w.Bytes(e.ToArray());
     }
 
-    static void Done(Writer w, ushort status, long rows)
+    static void Done(Writer w, ushort status, long rows, byte token = 0xFD)
     {
-        w.U8(0xFD);
+        w.U8(token);
         w.U16(status);
         w.U16(0);
         w.U64((ulong)rows);
@@ -267,7 +347,7 @@ class TdsSession
                     w.U8(0x6A); w.U8(17); w.U8(38); w.U8((byte)scales[c]);
                     break;
                 default:
-                    w.U8(0xE7); w.U16(8000); w.Bytes(new byte[] { 0x09, 0x04, 0xD0, 0x00, 0x34 });
+                    w.U8(0xE7); w.U16(8000); w.Bytes(Collation);
                     break;
             }
             w.BVarChar(r.Names[c].Length > 255 ? r.Names[c][..255] : r.Names[c]);
