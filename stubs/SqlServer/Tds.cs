@@ -222,23 +222,12 @@ class TdsSession
                 int size = b[p + 1];
                 p += 2 + size;
                 return size switch { 0 => null, 1 => b[p - 1], 2 => BitConverter.ToInt16(b, p - 2), 4 => BitConverter.ToInt32(b, p - 4), _ => BitConverter.ToInt64(b, p - 8) };
-            case 0xE7: // NVARCHAR, nvarchar(max) as PLP
-                bool plp = BitConverter.ToUInt16(b, p) == 0xFFFF;
+            case 0xE7: // NVARCHAR
                 p += 7;
-                if (!plp)
-                {
-                    int length = BitConverter.ToUInt16(b, p);
-                    p += 2 + (length == 0xFFFF ? 0 : length);
-                    return length == 0xFFFF ? null : Encoding.Unicode.GetString(b, p - length, length);
-                }
-                bool isNull = BitConverter.ToUInt64(b, p) == ulong.MaxValue;
-                p += 8;
-                var text = new MemoryStream();
-                for (int chunk; !isNull && (chunk = BitConverter.ToInt32(b, p)) != 0; p += chunk)
-                    text.Write(b, p += 4, chunk);
-                p += isNull ? 0 : 4;
-                return isNull ? null : Encoding.Unicode.GetString(text.ToArray());
-            case 0x63: // NTEXT
+                int length = BitConverter.ToUInt16(b, p);
+                p += 2 + (length == 0xFFFF ? 0 : length);
+                return length == 0xFFFF ? null : Encoding.Unicode.GetString(b, p - length, length);
+            case 0x63: // NTEXT, for a statement over 4000 characters
                 p += 9;
                 int ntext = BitConverter.ToInt32(b, p);
                 p += 4 + Math.Max(ntext, 0);
