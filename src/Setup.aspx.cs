@@ -18,28 +18,28 @@ namespace SCRAP_WEB
             string strReturn = string.Empty;
 
            
-            string passchk = clsControlUI.encriptpassword(email, password);
+            string encryptedpassword = clsControlUI.encriptpassword(email, password);
            
             //write
             clsControlUI.WriteSetting("docno", docno);
             clsControlUI.WriteSetting("hostip", hostip);
             clsControlUI.WriteSetting("smtp", smtp);
             clsControlUI.WriteSetting("email", email);
-            clsControlUI.WriteSetting("password", passchk);
+            clsControlUI.WriteSetting("password", encryptedpassword);
             clsControlUI.WriteSetting("port", port);
             return strReturn;
         }
         [System.Web.Services.WebMethod]
         public static string getdata()
         {
-            String password = clsControlUI.GetXML("docno");
-            String username = clsControlUI.GetXML("hostip");
+            String docno = clsControlUI.GetXML("docno");
+            String hostip = clsControlUI.GetXML("hostip");
             String emailserver = clsControlUI.GetXML("smtp");
             String email = clsControlUI.GetXML("email");
-            String passwordmail = clsControlUI.GetXML("password");
+            String encryptedpassword = clsControlUI.GetXML("password");
             String port = clsControlUI.GetXML("port");
-            String repass = clsControlUI.decriptpassword(email, passwordmail);
-            return password + '|' + username + '|' + emailserver + '|'+ email +'|'+repass+'|'+port;
+            String repass = clsControlUI.decriptpassword(email, encryptedpassword);
+            return docno + '|' + hostip + '|' + emailserver + '|'+ email +'|'+repass+'|'+port;
         }
         protected void Page_Load(object sender, EventArgs e)
         {
