@@ -12,23 +12,23 @@ namespace SCRAP_WEB
 {
     public class FcSqlDBMaster
     {
-        SqlConnection oleconn;
+        SqlConnection sqlconn;
         private string v;
 
-        public FcSqlDBMaster(string v,SqlConnection oleconn)
+        public FcSqlDBMaster(string v,SqlConnection sqlconn)
         {
             this.v = v;
-            this.oleconn = oleconn;
+            this.sqlconn = sqlconn;
         }
 
         public class Function : IDisposable
         {
             public static string url = System.Web.Hosting.HostingEnvironment.MapPath(System.Configuration.ConfigurationManager.AppSettings["SettingsFile"]) ?? "C://CCRMs/Web.config";
             protected string connectionName = "ConnectionStringMaster";
-            SqlConnection oleconn;
-            SqlCommand olecomm;
-            SqlDataAdapter oleda;
-            SqlDataReader oledr;
+            SqlConnection sqlconn;
+            SqlCommand sqlcomm;
+            SqlDataAdapter sqlda;
+            SqlDataReader sqldr;
             DataSet ds;
             DataTable dt;
            
@@ -42,9 +42,9 @@ namespace SCRAP_WEB
 
             public void closeconnection()
             {
-                if (oleconn != null)
+                if (sqlconn != null)
                 {
-                    oleconn.Close();
+                    sqlconn.Close();
                 }
             }
            
@@ -53,19 +53,19 @@ namespace SCRAP_WEB
             {
                 string str;
                 str = System.Configuration.ConfigurationManager.ConnectionStrings[connectionName].ConnectionString;
-                oleconn = new SqlConnection(str);
+                sqlconn = new SqlConnection(str);
                 return str;
             }
             public void Connect()
             {
                 string str;
                 str = System.Configuration.ConfigurationManager.ConnectionStrings[connectionName].ConnectionString;
-                oleconn = new SqlConnection(str);
+                sqlconn = new SqlConnection(str);
             }
             // A command whose values go in as parameters @0, @1, ... in the order given.
             SqlCommand Command(string sqlString, object[] values)
             {
-                SqlCommand command = new SqlCommand(sqlString, oleconn);
+                SqlCommand command = new SqlCommand(sqlString, sqlconn);
                 for (int i = 0; i < values.Length; i++)
                 {
                     command.Parameters.AddWithValue("@" + i, values[i] ?? DBNull.Value);
@@ -108,20 +108,20 @@ namespace SCRAP_WEB
                 Connect();
                 try
                 {
-                    oleconn.Open();
-                    olecomm = Command(sqlString, values);
+                    sqlconn.Open();
+                    sqlcomm = Command(sqlString, values);
                     
-                    olecomm.ExecuteNonQuery();
+                    sqlcomm.ExecuteNonQuery();
 
                 }
                 catch (SqlException SqlEx)
                 {
                     err = SqlEx.Message;
                 }
-                oleconn.Close();
-                if (olecomm != null)
+                sqlconn.Close();
+                if (sqlcomm != null)
                 {
-                    olecomm.Dispose();
+                    sqlcomm.Dispose();
                 }
                 return err;
             }
@@ -131,29 +131,13 @@ namespace SCRAP_WEB
             {      
                 Connect();
 
-                try
-                {
-                    olecomm = Command(sqlString, values);
-                    oleda = new SqlDataAdapter(olecomm);
-                    ds = new DataSet();
-
-                    try
-                    {
-                        oleda.Fill(ds);                   
-                    }
-                    catch
-                    {
-                        throw;
-                    }
-                    
-                }
-                catch (SqlException SqlEx)
-                {
-                    throw;
-                }
-                oleconn.Close();
-                olecomm.Dispose();
-                oleda.Dispose();
+                sqlcomm = Command(sqlString, values);
+                sqlda = new SqlDataAdapter(sqlcomm);
+                ds = new DataSet();
+                sqlda.Fill(ds);
+                sqlconn.Close();
+                sqlcomm.Dispose();
+                sqlda.Dispose();
                 return ds;
             }
 
@@ -164,21 +148,13 @@ namespace SCRAP_WEB
                 Connect();
                 if (sqlString.Length>0)
                 {
-                    try
-                    {
-                        olecomm = Command(sqlString, values);
-                        oleda = new SqlDataAdapter(olecomm);
-                        dt = new DataTable();
-                        oleda.Fill(dt);
-                       
-                    }
-                    catch (SqlException SqlEx)
-                    {
-                        throw;
-                    }
-                    oleconn.Close();
-                    olecomm.Dispose();
-                    oleda.Dispose();
+                    sqlcomm = Command(sqlString, values);
+                    sqlda = new SqlDataAdapter(sqlcomm);
+                    dt = new DataTable();
+                    sqlda.Fill(dt);
+                    sqlconn.Close();
+                    sqlcomm.Dispose();
+                    sqlda.Dispose();
                 }
 
                 return dt;
@@ -193,18 +169,18 @@ namespace SCRAP_WEB
                 {
                     dt = new DataTable();
 
-                    if (oleconn.State.ToString().ToLower() == "closed")
+                    if (sqlconn.State == ConnectionState.Closed)
                     {
-                        oleconn.Open();
+                        sqlconn.Open();
                     }
                     
-                    olecomm = new SqlCommand(sqlString.ToString(), oleconn);           
+                    sqlcomm = new SqlCommand(sqlString, sqlconn);           
 
-                    oledr = olecomm.ExecuteReader();
+                    sqldr = sqlcomm.ExecuteReader();
 
-                    if (oledr.HasRows)
+                    if (sqldr.HasRows)
                     {
-                        dt.Load(oledr);                   
+                        dt.Load(sqldr);                   
                       
                     }
 
@@ -212,10 +188,10 @@ namespace SCRAP_WEB
                 }
                 catch (SqlException SqlEx)
                 {
-                    oleconn.Close();
+                    sqlconn.Close();
                     throw;
                 }
-                oleconn.Close();
+                sqlconn.Close();
                 return dt;
             }
 
@@ -226,20 +202,20 @@ namespace SCRAP_WEB
                 try
                 {
                     dt = new DataTable();
-                    oleconn.Open();
-                    olecomm = new SqlCommand(sqlString.ToString(), oleconn);             
+                    sqlconn.Open();
+                    sqlcomm = new SqlCommand(sqlString, sqlconn);             
 
-                     result = olecomm.ExecuteScalar() as byte[];  
+                     result = sqlcomm.ExecuteScalar() as byte[];  
 
                 }
                 catch (SqlException SqlEx)
                 {
 
                 }
-                oleconn.Close();
-                if (olecomm != null)
+                sqlconn.Close();
+                if (sqlcomm != null)
                 {
-                    olecomm.Dispose();
+                    sqlcomm.Dispose();
                 }
                 return result;
             }
