@@ -34,7 +34,7 @@ namespace SCRAP_WEB
                 string strSql = string.Empty;
                 strSql = string.Format(" Select ITEM_DESC as ItemName  from PM.dbo.ITEM_MASTER Where ITEM_NO='{0}'", SqlText(itemno));
 
-                ds = tmpfc.SQL_DataSet(strSql.ToString());
+                ds = tmpfc.SQL_DataSet(strSql);
             }
 
               return ds.GetXml();
@@ -48,7 +48,7 @@ namespace SCRAP_WEB
                 string strSql = string.Empty;
                 strSql = string.Format(" Select PriceUnitNo,PriceUnitName  from PRICEUNIT_MASTER");
 
-                ds = tmpfc.SQL_DataSet(strSql.ToString());
+                ds = tmpfc.SQL_DataSet(strSql);
             }
 
             return ds.GetXml();
@@ -62,7 +62,7 @@ namespace SCRAP_WEB
                 string strSql = string.Empty;
                 strSql = string.Format("select ROW_NUMBER() over (order by WS_DESC) as PMWSCDNo,WS_DESC as PMWSCDName,WS_CD from PM.dbo.WORKSHOP_MASTER");
 
-                ds = tmpfc.SQL_DataSet(strSql.ToString());
+                ds = tmpfc.SQL_DataSet(strSql);
             }
 
             return ds.GetXml();
@@ -76,7 +76,7 @@ namespace SCRAP_WEB
                 string strSql = string.Empty;
                 strSql = string.Format(" Select ShopName  from SECTION_MASTER where SectionNo='{0}'", SqlText(sectionno));
 
-                ds = tmpfc.SQL_DataSet(strSql.ToString());
+                ds = tmpfc.SQL_DataSet(strSql);
             }
 
             return ds.GetXml();
@@ -90,7 +90,7 @@ namespace SCRAP_WEB
                 string strSql = string.Empty;
                 strSql = string.Format(" select top 1 STD_PRC from PM.dbo.STD_PRICE_MASTER where ITEM_NO='{0}' order by BEG_EFF_DATE desc,END_EFF_DATE desc  ", SqlText(itemno));
 
-                ds = tmpfc.SQL_DataSet(strSql.ToString());
+                ds = tmpfc.SQL_DataSet(strSql);
             }
 
             return ds.GetXml();
@@ -102,27 +102,25 @@ namespace SCRAP_WEB
         {
             string strResult = string.Empty;
             string xdocno = string.Empty;
-            string DocNo2 = string.Empty;
+            string SavedSeq = string.Empty;
             string ApproveName1 = string.Empty;
             
             using (FcSql.Function fc = new FcSql.Function())
             {
                 byte[] dataDecHD = Convert.FromBase64String(parahd);
                 string decodeString = System.Text.Encoding.UTF8.GetString(dataDecHD);
-                string para = decodeString;
                 string[] split;
-                split = para.Split('|');
+                split = decodeString.Split('|');
                 try
                 {
-                    xdocno = split[0].ToString();
+                    xdocno = split[0];
                     if (xdocno.Length == 0)
                     {
-                        string xdocno2 = string.Empty;
                         string strSQL = string.Format(" select max(convert(real,DocNo)) as DocNo from SCRAP_MASTER ");
-                        DataTable tb = fc.SQL_DataTable(strSQL.ToString());
+                        DataTable tb = fc.SQL_DataTable(strSQL);
                         if (tb.Rows.Count == 0)
                         {
-                            xdocno2 = clsControlUI.GetXML("docno");
+                            xdocno = clsControlUI.GetXML("docno");
                         }
                         else
                         {
@@ -130,61 +128,49 @@ namespace SCRAP_WEB
                             {
                                 if (row[0].ToString() == "")
                                 {
-                                    xdocno2 = clsControlUI.GetXML("docno");
+                                    xdocno = clsControlUI.GetXML("docno");
                                 }
                                 else
                                 {
-                                    int xx = int.Parse(row[0].ToString()) + 1;
-                                    xdocno2 = xx.ToString("000000");
+                                    xdocno = (int.Parse(row[0].ToString()) + 1).ToString("000000");
                                 }
                             }
                         }
-
-                        xdocno = xdocno2;
                     }
 
 
-                    string SectionNo = split[1].ToString();
-                    string Section = split[2].ToString();
-                    string Shop= split[3].ToString();
+                    string SectionNo = split[1];
+                    string Section = split[2];
+                    string Shop= split[3];
 
-                    string ScrapTypeNo = split[4].ToString();
-                    string ScrapType = split[5].ToString();
-                    string NGFromNo = split[6].ToString();
-                    string NGFrom = split[7].ToString();
+                    string ScrapTypeNo = split[4];
+                    string ScrapType = split[5];
+                    string NGFromNo = split[6];
+                    string NGFrom = split[7];
 
                     string _DocDate = string.Empty;
-                    try
+                    //check dd/mm/yyyy
+                    string[] splitdd;
+                    splitdd = split[8].Split('/');
+                    int xyear = int.Parse(splitdd[2]);
+
+
+                    string _xyear = string.Empty;
+                    if (xyear > 2500)
                     {
-                        //check dd/mm/yyyy
-                        string[] splitdd;
-                        splitdd = split[8].ToString().Split('/');
-                        int xyear = int.Parse(splitdd[2].ToString());
-
-
-                        string _xyear = string.Empty;
-                        if (xyear > 2500)
-                        {
-                            int x = xyear - 543;
-                            _xyear = x.ToString();
-                        }
-                        else
-                        {
-                            _xyear = xyear.ToString();
-                        }
-                        _DocDate = _xyear + "-" + splitdd[1].ToString() + "-" + splitdd[0].ToString() + " " + DateTime.Now.ToString("HH:mm:ss", new System.Globalization.CultureInfo("en-US"));
-
+                        _xyear = (xyear - 543).ToString();
                     }
-                    catch
-                    { throw; }
+                    else
+                    {
+                        _xyear = xyear.ToString();
+                    }
+                    _DocDate = _xyear + "-" + splitdd[1] + "-" + splitdd[0] + " " + DateTime.Now.ToString("HH:mm:ss", new System.Globalization.CultureInfo("en-US"));
 
-                    string UserCode = split[9].ToString(); 
-                    string ApproveName1_1 = split[10].ToString();
-                    string ApproveName2 = split[11].ToString();
-                    string ApproveName3 = split[12].ToString();
-                    string ApproveName4 = split[13].ToString();
-
-                    ApproveName1 = ApproveName1_1;
+                    string UserCode = split[9]; 
+                    ApproveName1 = split[10];
+                    string ApproveName2 = split[11];
+                    string ApproveName3 = split[12];
+                    string ApproveName4 = split[13];
 
                     string xDate2 = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss", new System.Globalization.CultureInfo("en-US"));
 
@@ -194,22 +180,22 @@ namespace SCRAP_WEB
                                                 ApproveName1,ApproveName2,ApproveName3,ApproveName4) 
                                                 VALUES ('{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}','{8}','0',
                                         '{9}','{10}',0,1,'{11}','{12}','{13}','{14}')"
-                                            , SqlText(xdocno), SqlText(_DocDate), SqlText(SectionNo), SqlText(Section), SqlText(Shop), SqlText(ScrapTypeNo), SqlText(ScrapType), SqlText(NGFromNo), SqlText(NGFrom), SqlText(UserCode), xDate2, SqlText(ApproveName1_1), SqlText(ApproveName2), SqlText(ApproveName3), SqlText(ApproveName4));
+                                            , SqlText(xdocno), SqlText(_DocDate), SqlText(SectionNo), SqlText(Section), SqlText(Shop), SqlText(ScrapTypeNo), SqlText(ScrapType), SqlText(NGFromNo), SqlText(NGFrom), SqlText(UserCode), xDate2, SqlText(ApproveName1), SqlText(ApproveName2), SqlText(ApproveName3), SqlText(ApproveName4));
 
                     string strSQL2 = string.Format(@" update SCRAP_MASTER SET DocDate= '{0}',SectionNo= '{1}',Section= '{2}',
                                     Shop= '{3}',ScrapTypeNo= '{4}',ScrapType= '{5}',NGFromNo= '{6}',NGFrom= '{7}',
                                     Update_user= '{8}',Update_Datetime= '{9}',DocStatus='0',FlagDel=0,ApproveLevel=1,ApproveName1='{10}',ApproveName2='{11}',
                                     ApproveName3='{12}',ApproveName4='{13}' Where DocNo= '{14}' "
-                                                     , SqlText(_DocDate), SqlText(SectionNo), SqlText(Section), SqlText(Shop), SqlText(ScrapTypeNo), SqlText(ScrapType), SqlText(NGFromNo), SqlText(NGFrom), SqlText(UserCode), xDate2, SqlText(ApproveName1_1), SqlText(ApproveName2), SqlText(ApproveName3), SqlText(ApproveName4), SqlText(xdocno));
+                                                     , SqlText(_DocDate), SqlText(SectionNo), SqlText(Section), SqlText(Shop), SqlText(ScrapTypeNo), SqlText(ScrapType), SqlText(NGFromNo), SqlText(NGFrom), SqlText(UserCode), xDate2, SqlText(ApproveName1), SqlText(ApproveName2), SqlText(ApproveName3), SqlText(ApproveName4), SqlText(xdocno));
 
 
-                    strResult = fc.ExecSQLStatement(strSQL1.ToString());
+                    strResult = fc.ExecSQLStatement(strSQL1);
 
                     // Only a document number that came with the header is saved again; a new one
                     // taken at the same time by another save stays an error.
                     if (strResult.ToLower().IndexOf("duplicate") != -1 && split[0].Length > 0)
                     {
-                       strResult = fc.ExecSQLStatement(strSQL2.ToString());
+                       strResult = fc.ExecSQLStatement(strSQL2);
                   
                     }
 
@@ -221,10 +207,9 @@ namespace SCRAP_WEB
 
                 byte[] dataDecDT = Convert.FromBase64String(paradt);
                 string decodeStringdt = System.Text.Encoding.UTF8.GetString(dataDecDT);
-                string strParaDt = decodeStringdt;
 
                 string[] arraydt;
-                arraydt = strParaDt.Split('^');
+                arraydt = decodeStringdt.Split('^');
                 string[] splitdt;
                 foreach (string rowdt in arraydt)
                 {
@@ -236,28 +221,28 @@ namespace SCRAP_WEB
                         if (splitdt[2].Length > 0)
                         {
 
-                            string ItemNo = splitdt[0].ToString();
-                            string PartName = splitdt[1].ToString();
-                            string ModelCode = splitdt[2].ToString();
-                            string Drawing = splitdt[3].ToString();
-                            string PartBoi = splitdt[4].ToString();
-                            string PartDefect = splitdt[5].ToString();
-                            string PartQty = splitdt[6].ToString();
-                            string PartPricePerUnit = splitdt[7].ToString().Replace(",", "");
+                            string ItemNo = splitdt[0];
+                            string PartName = splitdt[1];
+                            string ModelCode = splitdt[2];
+                            string Drawing = splitdt[3];
+                            string PartBoi = splitdt[4];
+                            string PartDefect = splitdt[5];
+                            string PartQty = splitdt[6];
+                            string PartPricePerUnit = splitdt[7].Replace(",", "");
                             string PartPriceUnitNo = "1";
                             
-                            string PartPriceUnit = splitdt[8].ToString();
-                            string ModelName = splitdt[19].ToString();
-                            string PartLine = splitdt[9].ToString();
-                            string PartMachine = splitdt[10].ToString();
-                            string PartShift = splitdt[11].ToString();
-                            string PartPmWscdNo = splitdt[12].ToString();
-                            string PartPmWscd = splitdt[13].ToString();
-                            string PartRemark = splitdt[14].ToString();
-                            string _updateby = splitdt[16].ToString();
-                            string _PartPriceScrap = splitdt[17].ToString().Replace(",", "");
-                            string PartDefectDetail = splitdt[18].ToString();
-                            string _seq = splitdt[20].ToString();
+                            string PartPriceUnit = splitdt[8];
+                            string ModelName = splitdt[19];
+                            string PartLine = splitdt[9];
+                            string PartMachine = splitdt[10];
+                            string PartShift = splitdt[11];
+                            string PartPmWscdNo = splitdt[12];
+                            string PartPmWscd = splitdt[13];
+                            string PartRemark = splitdt[14];
+                            string _updateby = splitdt[16];
+                            string _PartPriceScrap = splitdt[17].Replace(",", "");
+                            string PartDefectDetail = splitdt[18];
+                            string _seq = splitdt[20];
                            
                             string xDate3 = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss", new System.Globalization.CultureInfo("en-US"));
                             if (_PartPriceScrap=="0") { _PartPriceScrap = PartPricePerUnit; }
@@ -281,20 +266,17 @@ namespace SCRAP_WEB
                                                           SqlText(_updateby), xDate3, SqlText(xdocno), SqlText(ItemNo.Replace(",", "")), SqlText(_PartPriceScrap), SqlText(PartDefectDetail));
 
                             
-                            strResult = fc.ExecSQLStatement(strSQLD1.ToString());
+                            strResult = fc.ExecSQLStatement(strSQLD1);
                             if (strResult.ToLower().IndexOf("duplicate") != -1)
                             {
-                                strResult = fc.ExecSQLStatement(strSQLD2.ToString());
+                                strResult = fc.ExecSQLStatement(strSQLD2);
                             }
                             if (strResult.Length == 0)
-                            { DocNo2 =DocNo2+ _seq + "|"; }
+                            { SavedSeq =SavedSeq+ _seq + "|"; }
                         }
                      }
                 }
             }
-
-            string _strSQLDE = string.Empty;
-
 
             if (sendemail=="Y" && strResult.Length == 0)
             {
@@ -303,9 +285,9 @@ namespace SCRAP_WEB
             }
 
          
-             if (strResult.Length==0 && _strSQLDE.Length==0)
+             if (strResult.Length==0)
             {
-                strResult = xdocno + "|" + DocNo2;
+                strResult = xdocno + "|" + SavedSeq;
             }
 
             return strResult;
@@ -320,7 +302,7 @@ namespace SCRAP_WEB
                 string strSql = string.Empty;
                 strSql = string.Format(" select ERR_CODE,DFECT_ITEM from NSTDWH.dbo.EVTEDOR_Defect_Master Where ERR_CODE='{0}' ", SqlText(defactno));
 
-                ds = tmpfc.SQL_DataSet(strSql.ToString());
+                ds = tmpfc.SQL_DataSet(strSql);
             }
 
             return ds.GetXml();
@@ -354,7 +336,7 @@ namespace SCRAP_WEB
                
 
                     string strSQL3 = string.Format(" Select NGFNo,NGFName  from NGF_MASTER ");
-                    DataTable tb3 = tmpfc.SQL_DataTable(strSQL3.ToString());
+                    DataTable tb3 = tmpfc.SQL_DataTable(strSQL3);
                     DataRow row3 = tb3.NewRow();
 
                     try { row3[0] = ""; } catch { row3[0] = 0; }
@@ -365,7 +347,7 @@ namespace SCRAP_WEB
                     ddl_ngfrom.DataBind();
 
                     string strSQL2 = string.Format(" Select SectionNo,SectionName  from SECTION_MASTER ");
-                    DataTable tb2 = tmpfc.SQL_DataTable(strSQL2.ToString());
+                    DataTable tb2 = tmpfc.SQL_DataTable(strSQL2);
                     DataRow row2 = tb2.NewRow();
 
                     try { row2[0] = ""; } catch { row2[0] = 0; }
@@ -376,7 +358,7 @@ namespace SCRAP_WEB
                     ddl_section.DataBind();
 
                     string strSQL1 = string.Format(" Select ScrapTypeNo,ScrapTypeName  from SCRAPTYPE_MASTER");
-                    DataTable tb1 = tmpfc.SQL_DataTable(strSQL1.ToString());
+                    DataTable tb1 = tmpfc.SQL_DataTable(strSQL1);
                     DataRow row1 = tb1.NewRow();
 
                     try { row1[0] = ""; } catch { row1[0] = 0; }
