@@ -63,7 +63,7 @@ namespace SCRAP_WEB
             {
                 String strSQL = string.Empty;
                 strSQL = string.Format(@" Select PriceUnitNo,PriceUnitName  from PRICEUNIT_MASTER");
-                ds = fc.SQL_DataSet(strSQL.ToString());
+                ds = fc.SQL_DataSet(strSQL);
             }
 
             return ds.GetXml();
@@ -76,7 +76,7 @@ namespace SCRAP_WEB
             {
                 String strSQL = string.Empty;
                 strSQL = string.Format(@"select ROW_NUMBER() over (order by WS_DESC) as PMWSCDNo,WS_DESC as PMWSCDName,WS_CD from PM.dbo.WORKSHOP_MASTER");
-                ds = fc.SQL_DataSet(strSQL.ToString());
+                ds = fc.SQL_DataSet(strSQL);
             }
 
             return ds.GetXml();
@@ -89,7 +89,7 @@ namespace SCRAP_WEB
             {
                 String strSQL = string.Empty;
                 strSQL = string.Format(@" Select ShopName  from SECTION_MASTER where SectionNo='{0}'", SqlText(sectionno));
-                ds = fc.SQL_DataSet(strSQL.ToString());
+                ds = fc.SQL_DataSet(strSQL);
             }
 
             return ds.GetXml();
@@ -103,7 +103,7 @@ namespace SCRAP_WEB
             {
                 String strSQL = string.Empty;
                 strSQL = string.Format(@" select top 1 STD_PRC from PM.dbo.STD_PRICE_MASTER where ITEM_NO='{0}' order by BEG_EFF_DATE desc,END_EFF_DATE desc  ",SqlText(itemno));
-                ds = fc.SQL_DataSet(strSQL.ToString());
+                ds = fc.SQL_DataSet(strSQL);
             }
 
             return ds.GetXml();
@@ -115,7 +115,7 @@ namespace SCRAP_WEB
             string mailstatus = string.Empty;
             String strSQL = string.Empty;
             String logid = string.Empty;
-            string level2 = level;
+            string approvedlevel = level;
             using (FcSql.Function fc = new FcSql.Function())
             {
                 try
@@ -123,11 +123,11 @@ namespace SCRAP_WEB
                     if (logid.Length == 0)
                     {
                         String count = String.Empty;
-                        strSQL = string.Format(@" select max(ApproveLogID) as AppproveLogID from Approve_log ");
-                        DataTable dt = fc.SQL_DataTable(strSQL.ToString());
+                        strSQL = string.Format(@" select max(ApproveLogID) as ApproveLogID from Approve_log ");
+                        DataTable dt = fc.SQL_DataTable(strSQL);
                         if (dt.Rows.Count == 0)
                         {
-                            count = int.Parse("1").ToString();
+                            count = "1";
                         }
                         else
                         {
@@ -135,7 +135,7 @@ namespace SCRAP_WEB
                             {
                                 if (dr[0].ToString() == "")
                                 {
-                                    count = int.Parse("1").ToString();
+                                    count = "1";
                                 }
                                 else
                                 {
@@ -174,10 +174,10 @@ namespace SCRAP_WEB
                     String inslog = string.Format(@" insert into APPROVE_LOG (ApproveLogID, DocNo, ApproveName, ApprovePosition, ApproveLevel, ApproveStatus, ApproveDateTime, Remark, Create_User, Create_Datetime) VALUES (@0,@1,@2,@3,@4,@5,@6,@7,@8,@6)");
                     String inslog2 = string.Format(@" update APPROVE_LOG SET ApproveLogID=@0, DocNo=@1, ApproveName=@2, ApprovePosition=@3, ApproveStatus=@5, ApproveDateTime=@6, Remark=@7 Where DocNo= @1 and  ApproveLevel=@4");
                     object[] logvalues = { logid, docno, username, Approveposid, level, approvestatus, date2, remark, userid };
-                    mailstatus = fc.ExecSQLStatement(inslog.ToString(), logvalues);
+                    mailstatus = fc.ExecSQLStatement(inslog, logvalues);
                     if (mailstatus.ToLower().IndexOf("duplicate") != -1)
                     { 
-                        mailstatus = fc.ExecSQLStatement(inslog2.ToString(), logvalues);
+                        mailstatus = fc.ExecSQLStatement(inslog2, logvalues);
                     }
 
                     
@@ -189,7 +189,7 @@ namespace SCRAP_WEB
                                 int ap = int.Parse(level.Replace(",", "")) + 1;
                                 level = ap.ToString();
                                 strSQL = string.Format(@"update SCRAP_MASTER set ApproveStatus=@0,ApproveRemark=@1,ApproveID=@2,ApproveLevel=@3,DocStatus=@5 Where DocNo=@4");
-                                mailstatus = fc.ExecSQLStatement(strSQL, approvestatus, remark, Approveid, level, docno, level2);
+                                mailstatus = fc.ExecSQLStatement(strSQL, approvestatus, remark, Approveid, level, docno, approvedlevel);
                             }
                             else
                             {
@@ -201,7 +201,7 @@ namespace SCRAP_WEB
                             if (level == "4")
                             {
                                 String sqlemail =string.Format(@"select ApproveName from APPROVE_MASTER Where ApproveLevel=@0 and ScrapType=@1");
-                                DataTable dt_emailto = fc.SQL_DataTable(sqlemail, level.ToString(), scraptype);
+                                DataTable dt_emailto = fc.SQL_DataTable(sqlemail, level, scraptype);
                                 if (dt_emailto.Rows.Count > 0)
                                 {
                                     try
@@ -217,7 +217,7 @@ namespace SCRAP_WEB
                             else
                             {
                                 String sqlemail = string.Format(@"select ApproveName from APPROVE_MASTER Where ApproveLevel=@0 and Section=@1");
-                                DataTable dt_emailto = fc.SQL_DataTable(sqlemail, level.ToString(), section);
+                                DataTable dt_emailto = fc.SQL_DataTable(sqlemail, level, section);
                                 if (dt_emailto.Rows.Count > 0)
                                 {
                                     try
@@ -232,7 +232,7 @@ namespace SCRAP_WEB
                             if (level != "5"&&approvestatus=="Y")
                             {
 
-                                mailstatus = clsControlUI.sendemail(level.ToString(), "Scrap document waiting for approval." , emailto);
+                                mailstatus = clsControlUI.sendemail(level, "Scrap document waiting for approval." , emailto);
                             }
                         }
                 }
@@ -261,7 +261,7 @@ namespace SCRAP_WEB
             {
                 String strSQL = string.Empty;
                 strSQL = string.Format(@" Select distinct ApproveName,ApprovePosition, DocNo, DocDate, SectionNo, a.Section, Shop, a.ScrapTypeNo, a.ScrapType, NGFromNo, NGFrom, DocStatus, a.Create_User, a.Create_Datetime, a.Update_User, a.Update_Datetime, FlagDel,a.ApproveStatus, a.ApproveLevel,a.ApproveName1,a.ApproveName2,a.ApproveName3,a.ApproveName4  FROM  SCRAP_MASTER as a left outer join (select ApproveName,ApproveLevel,ApprovePosition from APPROVE_MASTER union select ApproveName,ApproveLevel,ApprovePosition from APPROVE_MASTER_LEVEL4) as b on case when a.DocStatus='0' then a.ApproveName1   when DocStatus='1' then a.ApproveName2  when DocStatus='2' then a.ApproveName3  when DocStatus='3' then a.ApproveName4 else '' end = b.ApproveName  and a.ApproveLevel=b.ApproveLevel  Where DocNo='{0}'", SqlText(docno));
-                ds = fc.SQL_DataSet(strSQL.ToString());
+                ds = fc.SQL_DataSet(strSQL);
             }
 
             return ds.GetXml();
@@ -276,7 +276,7 @@ namespace SCRAP_WEB
                 String strSQL = string.Empty;
                 strSQL = string.Format(@" Select DocNo, ItemNo, ModelCode,ModelName,PartName,Drawing, PartBoi, PartDefect,PartDefectDetail, PartQty, PartPircePerUnit,PartPriceUnitNo, PartPriceUnit,PartPriceScrap, PartLine, PartMachine, PartShift, PartPmWscdNo, PartPmWscd, PartRemark, Create_User, Create_Datetime, Update_User, Update_Datetime  FROM  SCRAP_DETAIL  Where DocNo='{0}' and FlagDel=0 Order by ItemNo" , SqlText(docno));
 
-                ds = fc.SQL_DataSet(strSQL.ToString());
+                ds = fc.SQL_DataSet(strSQL);
             }
 
             return ds.GetXml();
@@ -284,70 +284,63 @@ namespace SCRAP_WEB
        [WebMethod]
         public static string GetDataForApprove(string user)
         {
-            string sbdiv = string.Empty;
+            string rowshtml = string.Empty;
             string docno = string.Empty;
-            try 
-	      {
-                string data = string.Empty;
+            string data = string.Empty;
+            try
+            {
+                byte[] decodebyte = Convert.FromBase64String(user.Replace("#", ""));
+                data = System.Text.Encoding.UTF8.GetString(decodebyte);
+            }
+            catch
+            {
                 try
                 {
-                    byte[] decodebyte = Convert.FromBase64String(user.Replace("#", ""));
+                    byte[] decodebyte = Convert.FromBase64String(user.Replace("#", "") + "=");
                     data = System.Text.Encoding.UTF8.GetString(decodebyte);
                 }
                 catch
                 {
-                    try
-                    {
-                        byte[] decodebyte = Convert.FromBase64String(user.Replace("#", "") + "=");
-                        data = System.Text.Encoding.UTF8.GetString(decodebyte);
-                    }
-                    catch
-                    {
-                        byte[] decodebyte = Convert.FromBase64String(user.Replace("#", "") + "==");
-                        data = System.Text.Encoding.UTF8.GetString(decodebyte);
-                    } 
-                }
-                data = SqlText(data);
-                DataSet ds_cust = new DataSet();
-                String sqlq1 = string.Format(@"select DocNo,'1' as SeqApprove from SCRAP_Master Where charindex('{0}',ApproveName1)>0 and DocStatus=0 and ApproveStatus is NULL", data);
-                String sqlq2 = string.Format(@"select DocNo,'2' as SeqApprove from SCRAP_Master Where charindex('{0}',ApproveName2)>0 and DocStatus=1 and ApproveStatus='Y' ", data);
-                String sqlq3 = string.Format(@"select DocNo,'3' as SeqApprove from SCRAP_Master Where charindex('{0}',ApproveName3)>0 and DocStatus=2 and ApproveStatus='Y' ", data);
-                String sqlq4 = string.Format(@"select DocNo,'4' as SeqApprove from SCRAP_Master Where charindex('{0}',ApproveName4)>0 and DocStatus=3 and ApproveStatus='Y' ", data);
+                    byte[] decodebyte = Convert.FromBase64String(user.Replace("#", "") + "==");
+                    data = System.Text.Encoding.UTF8.GetString(decodebyte);
+                } 
+            }
+            data = SqlText(data);
+            DataSet ds_waiting = new DataSet();
+            String sqlq1 = string.Format(@"select DocNo,'1' as SeqApprove from SCRAP_Master Where charindex('{0}',ApproveName1)>0 and DocStatus=0 and ApproveStatus is NULL", data);
+            String sqlq2 = string.Format(@"select DocNo,'2' as SeqApprove from SCRAP_Master Where charindex('{0}',ApproveName2)>0 and DocStatus=1 and ApproveStatus='Y' ", data);
+            String sqlq3 = string.Format(@"select DocNo,'3' as SeqApprove from SCRAP_Master Where charindex('{0}',ApproveName3)>0 and DocStatus=2 and ApproveStatus='Y' ", data);
+            String sqlq4 = string.Format(@"select DocNo,'4' as SeqApprove from SCRAP_Master Where charindex('{0}',ApproveName4)>0 and DocStatus=3 and ApproveStatus='Y' ", data);
+            using (FcSql.Function fc = new FcSql.Function())
+            {
+                ds_waiting = fc.SQL_DataSet(sqlq1 + "  union  "+sqlq2 + "  union  "+sqlq3 + "  union  "+sqlq4);
+            }
+            
+            if (ds_waiting.Tables[0].Rows.Count == 0)
+            {
+                sqlq1 = string.Format(@"select DocNo,'1' as SeqApprove from SCRAP_Master as a inner join APPROVE_MASTER as b on a.ApproveName1=b.ApproveName and a.Section=b.Section Where b.ApproveID='{0}' and DocStatus=0 and ApproveStatus is NULL", data);
+                sqlq2 = string.Format(@"select DocNo,'2' as SeqApprove from SCRAP_Master as a inner join APPROVE_MASTER as b on a.ApproveName2=b.ApproveName and a.Section=b.Section Where b.ApproveID='{0}' and DocStatus=1 and ApproveStatus='Y' ", data);
+                sqlq3 = string.Format(@"select DocNo,'3' as SeqApprove from SCRAP_Master as a inner join APPROVE_MASTER as b on a.ApproveName3=b.ApproveName and a.Section=b.Section Where b.ApproveID='{0}' and DocStatus=2 and ApproveStatus='Y' ", data);
+                sqlq4 = string.Format(@"select DocNo,'4' as SeqApprove from SCRAP_Master as a inner join APPROVE_MASTER_LEVEL4 as b on a.ApproveName4=b.ApproveName and a.ScrapType=b.ScrapType Where  b.ApproveID='{0}' and DocStatus=3 and ApproveStatus='Y' ", data);
                 using (FcSql.Function fc = new FcSql.Function())
                 {
-                    ds_cust = fc.SQL_DataSet(sqlq1 + "  union  "+sqlq2 + "  union  "+sqlq3 + "  union  "+sqlq4);
+                    ds_waiting = fc.SQL_DataSet(sqlq1 + "  union  " + sqlq2 + "  union  " + sqlq3 + "  union  " + sqlq4);
                 }
-                
-                if (ds_cust.Tables[0].Rows.Count == 0)
-                {
-                    sqlq1 = string.Format(@"select DocNo,'1' as SeqApprove from SCRAP_Master as a inner join APPROVE_MASTER as b on a.ApproveName1=b.ApproveName and a.Section=b.Section Where b.ApproveID='{0}' and DocStatus=0 and ApproveStatus is NULL", data);
-                    sqlq2 = string.Format(@"select DocNo,'2' as SeqApprove from SCRAP_Master as a inner join APPROVE_MASTER as b on a.ApproveName2=b.ApproveName and a.Section=b.Section Where b.ApproveID='{0}' and DocStatus=1 and ApproveStatus='Y' ", data);
-                    sqlq3 = string.Format(@"select DocNo,'3' as SeqApprove from SCRAP_Master as a inner join APPROVE_MASTER as b on a.ApproveName3=b.ApproveName and a.Section=b.Section Where b.ApproveID='{0}' and DocStatus=2 and ApproveStatus='Y' ", data);
-                    sqlq4 = string.Format(@"select DocNo,'4' as SeqApprove from SCRAP_Master as a inner join APPROVE_MASTER_LEVEL4 as b on a.ApproveName4=b.ApproveName and a.ScrapType=b.ScrapType Where  b.ApproveID='{0}' and DocStatus=3 and ApproveStatus='Y' ", data);
-                    using (FcSql.Function fc = new FcSql.Function())
-                    {
-                        ds_cust = fc.SQL_DataSet(sqlq1 + "  union  " + sqlq2 + "  union  " + sqlq3 + "  union  " + sqlq4);
-                    }
-                }
-
-                        foreach (DataRow dr in ds_cust.Tables[0].Rows)
-                        {
-                            if (sbdiv.Length == 0)
-                            {
-                                docno = dr["DocNo"].ToString();
-                                sbdiv = "<tr><td><a href='#' onclick=javascript:getdocapprove('" + dr["DocNo"].ToString() + "');return false;>" + dr["DocNo"].ToString() + "</a></td><td>Waiting</td></tr>";
-                            }
-                            else
-                            {
-                                sbdiv = sbdiv + "<tr><td><a href='#' onclick=javascript:getdocapprove('" + dr["DocNo"].ToString() + "');return false;>" + dr["DocNo"].ToString() + "</a></td><td>Waiting</td></tr>";
-                            }
-                        }
-	    }
-	    catch 
-	    {
-                throw;
             }
-        return docno + '|' +sbdiv;
+
+            foreach (DataRow dr in ds_waiting.Tables[0].Rows)
+            {
+                if (rowshtml.Length == 0)
+                {
+                    docno = dr["DocNo"].ToString();
+                    rowshtml = "<tr><td><a href='#' onclick=javascript:getdocapprove('" + dr["DocNo"].ToString() + "');return false;>" + dr["DocNo"].ToString() + "</a></td><td>Waiting</td></tr>";
+                }
+                else
+                {
+                    rowshtml = rowshtml + "<tr><td><a href='#' onclick=javascript:getdocapprove('" + dr["DocNo"].ToString() + "');return false;>" + dr["DocNo"].ToString() + "</a></td><td>Waiting</td></tr>";
+                }
+            }
+            return docno + '|' +rowshtml;
         }
 
         protected void Page_Load(object sender, System.EventArgs e)
