@@ -79,8 +79,7 @@ namespace SCRAP_WEB
             int _groupid;
             int.TryParse(groupid, out _groupid);
 
-            FcSql.Function fcsql = new FcSql.Function();
-            try
+            using (FcSql.Function fcsql = new FcSql.Function())
             {
                 string _sql = string.Empty;
                 // Outer join on PowerMeters returns every meter, with summary columns NULL where
@@ -111,15 +110,8 @@ namespace SCRAP_WEB
                                     + " on  pm.PowerMeter_ID=tmp_log.PowerMeter_ID",
                                      DateTime.Parse(startdate).ToString("yyyy-MM-dd HH:mm:ss", new CultureInfo("en-US")),DateTime.Parse(enddate).ToString("yyyy-MM-dd HH:mm:ss", new CultureInfo("en-US")),
                                      _month, SqlNumberList(year),_groupid);
-                _ds = fcsql.SQL_DataSet(_sql.ToString());
+                _ds = fcsql.SQL_DataSet(_sql);
                 fcsql.closeconnection();
-            }
-            finally
-            {
-                if (fcsql != null)
-                {
-                    ((IDisposable)fcsql).Dispose();
-                }
             }
             return _ds.GetXml();
         }
@@ -134,7 +126,7 @@ namespace SCRAP_WEB
                 _sql = string.Format(" select PowerMeter_ID,PowerMeter_Name from PowerMeters " 
                                     + " Where Charindex('Sub_Main{0}',Control_type)>0 order by PowerMeter_ID ",
                                     type == null ? null : type.Replace("'", "''"));
-                _ds = fcsql.SQL_DataSet(_sql.ToString());
+                _ds = fcsql.SQL_DataSet(_sql);
                 fcsql.closeconnection();
             }
             return _ds.GetXml();
@@ -149,7 +141,7 @@ namespace SCRAP_WEB
                 using (FcSql.Function fcsql = new FcSql.Function())
                 {
                     string _sql = string.Format(" select boxname,boxcode,boxmaincode from PowerBoxItem Where BoxType=1 ");
-                    DataTable _dt = fcsql.SQL_DataTable(_sql.ToString());
+                    DataTable _dt = fcsql.SQL_DataTable(_sql);
 
                     ddlmain.DataSource = _dt;
                     ddlmain.DataTextField = "boxname";
