@@ -79,7 +79,6 @@ namespace SCRAP_WEB
             // Fixed page size; page n covers RowNum (n-1)*20+1 to n*20, e.g. page 3 is rows 41 to
             // 60.
             int _rowpage = 20;
-            string _returndata = string.Empty;
             DataSet _ds;
             // With an empty start date all three filters are replaced: Jan 1 of this year up to
             // tomorrow at 23:59, with year taken from that start.
@@ -94,9 +93,7 @@ namespace SCRAP_WEB
             // An unparsable page gives 0, whose range is -19 to 0 and matches no rows.
             int.TryParse(currentpage, out _page);
 
-            FcSql.Function fcsql = new FcSql.Function();
-
-            try
+            using (FcSql.Function fcsql = new FcSql.Function())
             {
                 string _sql = string.Empty;
                 // Every meter, day and period is crossed, then kept only where at least one tariff
@@ -128,15 +125,8 @@ namespace SCRAP_WEB
 	
                                     ) as temp WHERE RowNum BETWEEN ({0} - 1) * {1} + 1 AND {0} * {1}  ",
                                     _page,_rowpage,SqlText(startdate),SqlText(enddate),SqlText(yearprocess));
-                _ds = fcsql.SQL_DataSet(_sql.ToString());
+                _ds = fcsql.SQL_DataSet(_sql);
                 fcsql.closeconnection();
-            }
-            finally
-            {
-                if (fcsql != null)
-                {
-                    ((IDisposable)fcsql).Dispose();
-                }
             }
             // The XML holds only the rows of the requested page.
             return _ds.GetXml();
@@ -171,7 +161,7 @@ namespace SCRAP_WEB
                 Directory.CreateDirectory(_folder);
                 string _path = Path.Combine(_folder, Path.GetFileName(Request.Files[0].FileName));
                 Request.Files[0].SaveAs(_path);
-                _fSort(_path);
+                _fImport(_path);
             }
         }
 
@@ -179,15 +169,9 @@ namespace SCRAP_WEB
         /// Imports Sheet1 of an Excel 97-2003 workbook via Jet OLEDB: column 0 line group, 1 part
         /// no, 2 internal part no, 3 machine id, 4 company name.
         /// </summary>
-        private void _fSort(string _file)
+        private void _fImport(string _file)
         {
-            ArrayList exordersheet = new ArrayList();
-            ArrayList exqtysheet = new ArrayList();
-            string _cuscd = string.Empty;
-
             string strfileName = _file;
-            string folderPath = Path.GetDirectoryName(strfileName);
-            string fileName = Path.GetFileName(strfileName);
 
             string connectionStr = "Provider=Microsoft.Jet.OLEDB.4.0;"
                     + "Data Source=" + strfileName + ";" + "Extended Properties='Excel 8.0;'";
@@ -205,7 +189,6 @@ namespace SCRAP_WEB
 
             string _errmsg = string.Empty;
 
-            string _machine_code = string.Empty;
             string _equid = string.Empty;
 
             using (FcSql.Function fcsql = new FcSql.Function())
@@ -219,7 +202,6 @@ namespace SCRAP_WEB
 
                         // Row values are quoted before they go into the SQL string literals below.
                         string _linegroup = SqlText(_dr[0].ToString());
-                        string _part_no = _dr[1].ToString();
                         string _part_no_inter = SqlText(_dr[2].ToString());
                         string _company = SqlText(_dr[4].ToString());
                         string _machine_id = SqlText(_dr[3].ToString());
@@ -235,12 +217,12 @@ namespace SCRAP_WEB
                         string _sql_update = string.Format(" update MachineMaster SET machinename= '" + _company + "',update_user='" + _create_user + "', "
                                                         + "update_datetime= '" + _nowdatetime + "',machine_piz='" + _machine_pz + "' Where machineid= '" + _machine_id + "' ");
 
-                        _errmsg = fcsql.ExecSQLStatement(_sql.ToString());
+                        _errmsg = fcsql.ExecSQLStatement(_sql);
                         // Insert first; only a duplicate-key error message turns it into an
                         // update, so any other error leaves the row unchanged and is reported.
                         if (_errmsg.ToLower().IndexOf("duplicate") != -1)
                         {
-                            _errmsg = fcsql.ExecSQLStatement(_sql_update.ToString());
+                            _errmsg = fcsql.ExecSQLStatement(_sql_update);
                         }
                         if (_errmsg.Length > 0) notegroup.Add(_errmsg);
 
@@ -249,7 +231,7 @@ namespace SCRAP_WEB
                         // and internal part number.
                         string _select = string.Format("select equid,linegroupid,partnumber from EquipmentList Where machineid='{0}' and linegroupid='{1}' and partnumber='{2}' "
                                                             , _machine_id, _linegroup, _part_no_inter);
-                        DataTable _dtEquid = fcsql.SQL_DataTable(_select.ToString());
+                        DataTable _dtEquid = fcsql.SQL_DataTable(_select);
                         if (_dtEquid.Rows.Count > 0)
                         {
                             _equid = _dtEquid.Rows[0]["equid"].ToString();
@@ -257,12 +239,11 @@ namespace SCRAP_WEB
 
                         if (_equid.Length == 0)
                         {
-                            string _no = string.Empty;
                             string _eqid_max = "";
                             // A new id is the current max plus one, e.g. max 57 gives 58; an empty
                             // table gives NULL, so numbering starts at 1.
                             string _sqleq = string.Format(" select max(convert(real,equid)) as id from EquipmentList ");
-                            DataTable _dtEquidR = fcsql.SQL_DataTable(_sqleq.ToString());
+                            DataTable _dtEquidR = fcsql.SQL_DataTable(_sqleq);
                             if (_dtEquidR.Rows.Count == 0)
                             {
                                 _eqid_max = "1";
@@ -297,10 +278,10 @@ namespace SCRAP_WEB
                         // An existing equid collides on insert and falls back to an update, so a
                         // reimported row refreshes rather than duplicates; a new equid taken at the
                         // same time by another import stays an error.
-                        _errmsg = fcsql.ExecSQLStatement(_sql.ToString());
+                        _errmsg = fcsql.ExecSQLStatement(_sql);
                         if (_errmsg.ToLower().IndexOf("duplicate") != -1 && _dtEquid.Rows.Count > 0)
                         {
-                            _errmsg = fcsql.ExecSQLStatement(_sql_update.ToString());
+                            _errmsg = fcsql.ExecSQLStatement(_sql_update);
                         }
                         if (_errmsg.Length > 0) notegroup.Add(_errmsg);
 
