@@ -30,7 +30,7 @@ namespace SCRAP_WEB
         {
             // Stays empty when LastIdLog has no row or its stored time cannot be parsed, so the
             // caller gets an empty string rather than an error.
-            string _d = string.Empty;
+            string _lastconvert = string.Empty;
 
             using (FcSql.Function fcsql = new FcSql.Function())
             {
@@ -83,7 +83,7 @@ namespace SCRAP_WEB
                     // Sums hourly deltas from the same weekday one week earlier, from the last
                     // reading's time up to 23:59, e.g. last reading 14:00 on 2024-05-10 sums
                     // 2024-05-03 14:00 to 23:59.
-                    DataTable _dtsumdays = fcsql.SQL_DataTable(_sumlastday.ToString());
+                    DataTable _dtsumdays = fcsql.SQL_DataTable(_sumlastday);
 
                     // An aggregate query returns one row even with no matching readings; amt is
                     // then empty and the day keeps a forecast of 0.
@@ -99,15 +99,15 @@ namespace SCRAP_WEB
                     }
 
                     //Find remaining days of the week
-                    string _3days_forward = string.Format(@"select listday from listdate_of_year('{1}-01-01') where weekno in 
+                    string _weekdays_forward = string.Format(@"select listday from listdate_of_year('{1}-01-01') where weekno in 
                                                             (select weekno from listdate_of_year('{1}-01-01') 
                                                             Where listday='{0}' ) and listday>'{0}'",
                                                             DateTime.Parse(_date_stamp).ToString("yyyy-MM-dd", new CultureInfo("en-US")),
                                                             DateTime.Parse(_date_stamp).ToString("yyyy", new CultureInfo("en-US")));
                     // Later days in the same week number of the last reading's year; on the last
                     // day of a week this returns no rows and no days are forecast.
-                    DataTable _dtday3 = fcsql.SQL_DataTable(_3days_forward.ToString());
-                    foreach (DataRow _dr in _dtday3.Rows)
+                    DataTable _dtweekdays = fcsql.SQL_DataTable(_weekdays_forward);
+                    foreach (DataRow _dr in _dtweekdays.Rows)
                     {
                         //Summary Day
                         string _sumday = string.Format(@"select round(sum((case when b.PowerEnergy-a.PowerEnergy<0 then 0 else b.PowerEnergy-a.PowerEnergy end) * b.Rate_Bath),2) as amt from (select * from 
@@ -123,7 +123,7 @@ namespace SCRAP_WEB
                                                     DateTime.Parse(_dr["listday"].ToString()).ToString("yyyy-MM-dd", new CultureInfo("en-US")));
                                                     
                         // Covers the whole of the same weekday one week earlier, 00:00 to 23:59.
-                        DataTable _dtsumday = fcsql.SQL_DataTable(_sumday.ToString());
+                        DataTable _dtsumday = fcsql.SQL_DataTable(_sumday);
 
                         if (_dtsumday.Rows.Count > 0)
                         {
@@ -159,21 +159,21 @@ namespace SCRAP_WEB
 
                 #region Select Last Convert
                 string _lastdatetime = string.Format("select datetime_last from LastIdLog ");
-                DataTable _tabData = fcsql.SQL_DataTable(_lastdatetime.ToString());
+                DataTable _tabData = fcsql.SQL_DataTable(_lastdatetime);
                 if (_tabData.Rows.Count > 0)
                 {
                     try
                     {
                         // A value that cannot be parsed leaves the result empty rather than
                         // failing the call.
-                        _d = DateTime.Parse(_tabData.Rows[0]["datetime_last"].ToString()).ToString("yyyy-MM-dd HH:mm:ss", new CultureInfo("en-US"));
+                        _lastconvert = DateTime.Parse(_tabData.Rows[0]["datetime_last"].ToString()).ToString("yyyy-MM-dd HH:mm:ss", new CultureInfo("en-US"));
                     }
                     catch { }
                 }
                 fcsql.closeconnection();
                 #endregion
             }
-            return _d;
+            return _lastconvert;
         }
 
         protected void Page_Load(object sender, EventArgs e)
