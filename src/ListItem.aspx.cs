@@ -31,7 +31,7 @@ namespace SCRAP_WEB
 
                 List<object> values = new List<object>();
                 strCommand = string.Format("select count(DocNo) as RowTotal from SCRAP_MASTER Where 1=1 and FlagDel=0 {0} ", FcSql.Function.Filter(filter, values));
-                ds = oFC.SQL_DataSet(strCommand.ToString(), values.ToArray());              
+                ds = oFC.SQL_DataSet(strCommand, values.ToArray());              
 
             }
 
@@ -43,7 +43,7 @@ namespace SCRAP_WEB
         [WebMethod]
         public static string getData(string currentpage, string filterstring)
         {
-            int row = 20;
+            int numRows = 20;
             int page;
             int.TryParse(currentpage, out page);
 
@@ -53,9 +53,9 @@ namespace SCRAP_WEB
             {  
                 string strCommand = string.Empty;
                 List<object> values = new List<object>();
-                strCommand = string.Format("select * from (Select  ROW_NUMBER() OVER (order by DocDate,DocNo)  as RowNum, DocNo,  DocDate, SectionNo, Section, Shop, ScrapTypeNo, ScrapType, NGFromNo, NGFrom, ApproveRemark,case when DocStatus='0' and ApproveStatus is NULL then 'Waiting approve by <br/>'+ApproveName1 when DocStatus='1' and ApproveStatus='Y' then 'Waiting approve by <br/>'+ApproveName2 when DocStatus='2' and ApproveStatus='Y' then 'Waiting approve by <br/>'+ApproveName3 when DocStatus='3' and ApproveStatus='Y' then 'Waiting approve by <br/>'+ApproveName4 else case when ApproveStatus='N' then case when DocStatus='0' then 'Reject by <br/>'+ApproveName1 when DocStatus='1' then 'Reject by <br/>'+ApproveName2 when DocStatus='2' then 'Reject by <br/>'+ApproveName3 else 'Reject by <br/>'+ApproveName4 end  else 'You can is print slip' end end  as DocStatus, Create_User, Create_Datetime, Update_User, Update_Datetime from SCRAP_MASTER Where 1=1 and FlagDel=0 {0}  ) as temp WHERE RowNum BETWEEN ({1} - 1) * {2} + 1 AND {1} * {2}     ", FcSql.Function.Filter(filterstring, values), page, row);
+                strCommand = string.Format("select * from (Select  ROW_NUMBER() OVER (order by DocDate,DocNo)  as RowNum, DocNo,  DocDate, SectionNo, Section, Shop, ScrapTypeNo, ScrapType, NGFromNo, NGFrom, ApproveRemark,case when DocStatus='0' and ApproveStatus is NULL then 'Waiting approve by <br/>'+ApproveName1 when DocStatus='1' and ApproveStatus='Y' then 'Waiting approve by <br/>'+ApproveName2 when DocStatus='2' and ApproveStatus='Y' then 'Waiting approve by <br/>'+ApproveName3 when DocStatus='3' and ApproveStatus='Y' then 'Waiting approve by <br/>'+ApproveName4 else case when ApproveStatus='N' then case when DocStatus='0' then 'Reject by <br/>'+ApproveName1 when DocStatus='1' then 'Reject by <br/>'+ApproveName2 when DocStatus='2' then 'Reject by <br/>'+ApproveName3 else 'Reject by <br/>'+ApproveName4 end  else 'You can is print slip' end end  as DocStatus, Create_User, Create_Datetime, Update_User, Update_Datetime from SCRAP_MASTER Where 1=1 and FlagDel=0 {0}  ) as temp WHERE RowNum BETWEEN ({1} - 1) * {2} + 1 AND {1} * {2}     ", FcSql.Function.Filter(filterstring, values), page, numRows);
                
-                ds = oFC.SQL_DataSet(strCommand.ToString(), values.ToArray());        
+                ds = oFC.SQL_DataSet(strCommand, values.ToArray());        
             }
 
             return ds.GetXml();            
@@ -137,7 +137,7 @@ namespace SCRAP_WEB
 
 
                     string strCommand3 = string.Format(" Select SectionNo,SectionName  from SECTION_MASTER ");
-                    DataTable dtSecCode = oFC.SQL_DataTable(strCommand3.ToString());
+                    DataTable dtSecCode = oFC.SQL_DataTable(strCommand3);
                     DataRow row1 = dtSecCode.NewRow();
                     try
                     {
